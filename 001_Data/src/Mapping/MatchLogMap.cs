@@ -1,0 +1,49 @@
+using Domain.Entities;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+
+namespace Data.Mapping
+{
+    public class MatchLogMap : IEntityTypeConfiguration<MatchLog>
+    {
+        public void Configure(EntityTypeBuilder<MatchLog> builder)
+        {
+            builder.ToTable("MatchLogs");
+
+            builder.HasKey(x => x.Id);
+
+            builder.Property(x => x.Id)
+                .ValueGeneratedOnAdd();
+
+            builder.Property(x => x.Time)
+                .IsRequired();
+
+            builder.Property(x => x.Round)
+                .IsRequired();
+
+            builder.Property(x => x.RoundTime)
+                .IsRequired();
+
+            builder.Property(x => x.Device);
+
+            builder.Property(x => x.Hit);
+
+            builder.Property(x => x.History)
+                .IsRequired();
+
+            builder.Property(x => x.Athlete);
+
+            builder.Property(x => x.TotalBluePoints)
+                .IsRequired();
+
+            builder.Property(x => x.TotalRedPoints)
+                .IsRequired();
+
+            builder.Property(x => x.PointsAdded)
+                .IsRequired();
+
+            // MotivoVitoria é opcional.
+            builder.Property(x => x.MotivoVitoria);
+        }
+    }
+}

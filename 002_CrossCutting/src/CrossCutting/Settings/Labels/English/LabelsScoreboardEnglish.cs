@@ -1,0 +1,18 @@
+using CrossCutting.Settings.Labels.Interfaces;
+
+namespace CrossCutting.Settings.Labels.English;
+
+/// <summary>
+/// Button texts on the scoring panel, one per scoring technique.
+/// </summary>
+public class LabelsScoreboardEnglish : ILabelsScoreboard
+{
+    public string Blue => "BLUE";
+    public string Red => "RED";
+    public string Head => "Head";
+    public string HeadTech => "Head Tech.";
+    public string Body => "Body";
+    public string BodyTech => "Body Tech.";
+    public string Punch => "Punch";
+    public string Apply => "APPLY";
+}

@@ -1,0 +1,24 @@
+namespace Domain.Entities;
+
+public class UpdateResponseModel
+{
+    /// <summary>
+    /// Every field may be missing in the response, so callers must check for null.
+    /// </summary>
+    public UpdateDataModel? Data { get; set; }
+    public string? Message { get; set; }
+    public string? Errors { get; set; }
+}
+
+public class UpdateDataModel
+{
+    public int Id { get; set; }
+    public string? Nome { get; set; }
+    public string? Versao { get; set; }
+    public string? Url { get; set; }
+    public DateTime DataVersao { get; set; }
+    /// <summary>
+    /// Nullable: the size may not be reported.
+    /// </summary>
+    public long? TamanhoBytes { get; set; }
+}

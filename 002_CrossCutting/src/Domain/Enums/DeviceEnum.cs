@@ -1,0 +1,15 @@
+namespace Domain.Enums;
+
+/// <summary>
+/// Starts at 1, so a default zero is not a valid device.
+/// </summary>
+public enum DeviceEnum
+{
+    BlueBody = 1,
+    RedBody = 2,
+    BlueHead = 3,
+    RedHead = 4,
+    Judge1 = 5,
+    Judge2 = 6,
+    Judge3 = 7
+}

@@ -1,0 +1,101 @@
+using Domain.Enums;
+
+namespace Service
+{
+    public class MatchByRoundsService : MatchServiceBase
+    {
+        public MatchByRoundsService(Domain.Entities.CurrentMatch currentMatch, bool isScoreboard)
+            : base(currentMatch, isScoreboard)
+        {
+        }
+
+        private (AthleteWinnerEnum? Vencedor, MotivoVitoriaEnum Motivo) GetWinning()
+        {
+            return Domain.Rules.AvaliadorDeDesempate.Avaliar(_currentMatch);
+        }
+
+        /// <summary>
+        /// Every round's end is settled by the tie-break evaluator. When the referee doesn't
+        /// confirm a final result and no correction is pending, the bout moves to rest.
+        /// </summary>
+        protected override void WinnerRound()
+        {
+            var decidiu = ConfirmarVencedorComArbitro(Domain.Rules.AvaliadorDeDesempate.Decidir(_currentMatch));
+            if (!decidiu && !RoundEmCorrecao)
+            {
+                RestTime();
+            }
+        }
+
+        protected override void EndRound() { }
+
+        public override void VerifyEndRound()
+        {
+            // The leader is always refreshed, even on scoreboards, with default when nobody leads.
+            _currentMatch.AthleteWinning = GetWinning().Vencedor ?? default;
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.Winning));
+
+            if (_isScoreboard)
+            {
+                return;
+            }
+
+            var vermelhoGamJeom =
+                _currentMatch.RedGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
+            var azulGamJeom =
+                _currentMatch.BlueGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
+            if (DeclararVencedorSePossivel(vermelhoGamJeom, azulGamJeom,
+                    MotivoVitoriaEnum.Kontakjeom))
+            {
+                return;
+            }
+
+            var azulPontuou = _currentMatch.TotalBluePoints - _currentMatch.TotalRedPoints >= _currentMatch.MatchConfiguration.DifferentialScore;
+            var vermelhoPontuou = _currentMatch.TotalRedPoints - _currentMatch.TotalBluePoints >= _currentMatch.MatchConfiguration.DifferentialScore;
+            // Unlike points mode, the gap is checked in every round.
+            DeclararVencedorSePossivel(azulPontuou, vermelhoPontuou, MotivoVitoriaEnum.DiferencaDePontuacao);
+        }
+
+        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = default)
+        {
+            DeclararVencedorDoRound(AthleteWinnerEnum.AzulWin, motivo);
+        }
+
+        public override void DeclareRedWin(MotivoVitoriaEnum motivo = default)
+        {
+            DeclararVencedorDoRound(AthleteWinnerEnum.VermelhoWin, motivo);
+        }
+
+        private void DeclararVencedorDoRound(AthleteWinnerEnum vencedor, MotivoVitoriaEnum motivo)
+        {
+            if (LutaEmDecisaoFinal)
+            {
+                return;
+            }
+
+            var roundsVitoria = vencedor == AthleteWinnerEnum.AzulWin
+                ? _currentMatch.BlueRoundsWinList
+                : _currentMatch.RedRoundsWinList;
+            roundsVitoria.Add(_currentMatch.CurrentRound);
+
+            // Majority of rounds: 3 rounds need 2 wins, and 4 rounds need 3 because of integer
+            // division.
+            var metade = (_currentMatch.MatchConfiguration.Rounds / 2) + 1;
+            if (roundsVitoria.Count >= metade)
+            {
+                ProporResultado(vencedor, MotivoVitoriaEnum.Rounds,
+                    new Domain.Rules.RoundDecidido(_currentMatch.CurrentRound, vencedor, motivo));
+            }
+            else
+            {
+                // A round won short of a majority is only logged, and the bout goes to rest.
+                AddMatchLog(LogHistoryEnum.Rounds, null, null, vencedor, motivo);
+                RestTime();
+            }
+
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.Status));
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueRoundsWin));
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedRoundsWin));
+        }
+    }
+}
