@@ -469,6 +469,7 @@ namespace Data
             modelBuilder.Entity<MatchLog>(new MatchLogMap().Configure);
             modelBuilder.Entity<ItemCaixaSaidaWt>(new ItemCaixaSaidaWtMap().Configure);
             modelBuilder.Entity<ResultadoDaLuta>(new ResultadoDaLutaMap().Configure);
+            modelBuilder.Entity<MatchConfiguration>(new MatchConfigurationMap().Configure);
         }
 
         public DbSet<GlobalRulesModel> GlobalRules { get; set; }

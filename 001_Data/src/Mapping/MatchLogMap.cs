@@ -4,6 +4,10 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace Data.Mapping
 {
+    /// <summary>
+    /// Each row logs one scoring event with both running totals, so the score at any point can be read
+    /// without summing earlier rows.
+    /// </summary>
     public class MatchLogMap : IEntityTypeConfiguration<MatchLog>
     {
         public void Configure(EntityTypeBuilder<MatchLog> builder)
@@ -14,6 +18,9 @@ namespace Data.Mapping
 
             builder.Property(x => x.Id)
                 .ValueGeneratedOnAdd();
+
+            builder.Property(x => x.FightId)
+                .IsRequired();
 
             builder.Property(x => x.Time)
                 .IsRequired();
@@ -44,6 +51,13 @@ namespace Data.Mapping
 
             // MotivoVitoria é opcional.
             builder.Property(x => x.MotivoVitoria);
+
+            // Deleting a fight deletes its whole log; the foreign key is required, so a log row cannot
+            // exist without its fight.
+            builder.HasOne(x => x.Fight)
+                .WithMany(f => f.MatchLogs)
+                .HasForeignKey(x => x.FightId)
+                .OnDelete(DeleteBehavior.Cascade);
         }
     }
 }
