@@ -119,7 +119,7 @@ namespace Service
             // The flags are passed crosswise: red at zero means blue wins, assuming the first flag
             // stands for blue. If both are at zero the helper apparently declines, and the draw
             // below handles it.
-            if (DeclararVencedorSePossivel(vermelhoFora, azulFora, MotivoVitoriaEnum.WO))
+            if (DeclararVencedorSePossivel(vermelhoFora, azulFora, MotivoVitoriaEnum.BarraDeVida))
             {
                 return;
             }
@@ -137,7 +137,7 @@ namespace Service
                 {
                     var azulMaior = BlueLifePoints > RedLifePoints;
                     var vermelhoMaior = RedLifePoints > BlueLifePoints;
-                    if (DeclararVencedorSePossivel(azulMaior, vermelhoMaior, MotivoVitoriaEnum.WO))
+                    if (DeclararVencedorSePossivel(azulMaior, vermelhoMaior, MotivoVitoriaEnum.BarraDeVida))
                     {
                         return;
                     }
@@ -148,19 +148,19 @@ namespace Service
 
         private void DeclararEmpate()
         {
-            _currentMatch.OnPropertyChanged(nameof(_currentMatch.Empate));
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.AthleteWinning));
             // A draw with no tie-break criteria is still sent to the referee for confirmation.
             ConfirmarVencedorComArbitro(Domain.Rules.DecisaoDeDesempate.SemCriterios());
         }
 
         public override void DeclareBlueWin(MotivoVitoriaEnum motivo = default)
         {
-            ProporResultado(AthleteWinnerEnum.AzulWin, motivo, null);
+            ProporResultado(AthleteWinnerEnum.Blue, motivo, null);
         }
 
         public override void DeclareRedWin(MotivoVitoriaEnum motivo = default)
         {
-            ProporResultado(AthleteWinnerEnum.VermelhoWin, motivo, null);
+            ProporResultado(AthleteWinnerEnum.Red, motivo, null);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Service
         {
             if (decisao.EhEmpateTotal)
             {
-                _currentMatch.OnPropertyChanged(nameof(_currentMatch.Tie));
+                _currentMatch.OnPropertyChanged(nameof(_currentMatch.AthleteWinning));
             }
 
             ConfirmarVencedorComArbitro(decisao);
@@ -77,7 +77,7 @@ namespace Service
             _currentMatch.RedGamJeom = 0;
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.TotalBluePoints));
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.TotalRedPoints));
-            _currentMatch.OnPropertyChanged(nameof(_currentMatch.GoldenPoint));
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.IsGoldenRound));
         }
 
         protected override void EndRound()
@@ -100,7 +100,7 @@ namespace Service
                 var vermelhoAtingiuGolden =
                     _currentMatch.TotalRedPoints >= PontosParaEncerrarGoldenRound;
                 if (DeclararVencedorSePossivel(azulAtingiuGolden, vermelhoAtingiuGolden,
-                        MotivoVitoriaEnum.ParaEncostado))
+                        MotivoVitoriaEnum.LimiteGoldenRound))
                 {
                     return;
                 }
@@ -112,7 +112,7 @@ namespace Service
                 _currentMatch.BlueGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
             // A fighter who reaches MaxGamJeom loses, so each flag names the opponent as winner.
             if (DeclararVencedorSePossivel(vermelhoGamJeom, azulGamJeom,
-                    MotivoVitoriaEnum.Kontakjeom))
+                    MotivoVitoriaEnum.GamJeomMaximo))
             {
                 return;
             }
@@ -126,7 +126,7 @@ namespace Service
             {
                 var azulPontuou = _currentMatch.TotalBluePoints - _currentMatch.TotalRedPoints >= _currentMatch.MatchConfiguration.DifferentialScore;
                 var vermelhoPontuou = _currentMatch.TotalRedPoints - _currentMatch.TotalBluePoints >= _currentMatch.MatchConfiguration.DifferentialScore;
-                if (DeclararVencedorSePossivel(azulPontuou, vermelhoPontuou, MotivoVitoriaEnum.DiferencaDePontuacao))
+                if (DeclararVencedorSePossivel(azulPontuou, vermelhoPontuou, MotivoVitoriaEnum.DiferencaDePontos))
                 {
                     return;
                 }
@@ -150,12 +150,12 @@ namespace Service
 
         public override void DeclareBlueWin(MotivoVitoriaEnum motivo = default)
         {
-            ProporVitoria(AthleteWinnerEnum.AzulWin, motivo);
+            ProporVitoria(AthleteWinnerEnum.Blue, motivo);
         }
 
         public override void DeclareRedWin(MotivoVitoriaEnum motivo = default)
         {
-            ProporVitoria(AthleteWinnerEnum.VermelhoWin, motivo);
+            ProporVitoria(AthleteWinnerEnum.Red, motivo);
         }
 
         private void ProporVitoria(AthleteWinnerEnum vencedor, MotivoVitoriaEnum motivo)
@@ -167,7 +167,7 @@ namespace Service
 
             // The round is credited before the proposal is made, so round totals already include
             // it when the referee sees it.
-            var roundsVitoria = vencedor == AthleteWinnerEnum.AzulWin
+            var roundsVitoria = vencedor == AthleteWinnerEnum.Blue
                 ? _currentMatch.BlueRoundsWinList
                 : _currentMatch.RedRoundsWinList;
 

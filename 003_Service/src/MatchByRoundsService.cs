@@ -33,7 +33,7 @@ namespace Service
         {
             // The leader is always refreshed, even on scoreboards, with default when nobody leads.
             _currentMatch.AthleteWinning = GetWinning().Vencedor ?? default;
-            _currentMatch.OnPropertyChanged(nameof(_currentMatch.Winning));
+            _currentMatch.OnPropertyChanged(nameof(_currentMatch.AthleteWinning));
 
             if (_isScoreboard)
             {
@@ -45,7 +45,7 @@ namespace Service
             var azulGamJeom =
                 _currentMatch.BlueGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
             if (DeclararVencedorSePossivel(vermelhoGamJeom, azulGamJeom,
-                    MotivoVitoriaEnum.Kontakjeom))
+                    MotivoVitoriaEnum.GamJeomMaximo))
             {
                 return;
             }
@@ -53,17 +53,17 @@ namespace Service
             var azulPontuou = _currentMatch.TotalBluePoints - _currentMatch.TotalRedPoints >= _currentMatch.MatchConfiguration.DifferentialScore;
             var vermelhoPontuou = _currentMatch.TotalRedPoints - _currentMatch.TotalBluePoints >= _currentMatch.MatchConfiguration.DifferentialScore;
             // Unlike points mode, the gap is checked in every round.
-            DeclararVencedorSePossivel(azulPontuou, vermelhoPontuou, MotivoVitoriaEnum.DiferencaDePontuacao);
+            DeclararVencedorSePossivel(azulPontuou, vermelhoPontuou, MotivoVitoriaEnum.DiferencaDePontos);
         }
 
         public override void DeclareBlueWin(MotivoVitoriaEnum motivo = default)
         {
-            DeclararVencedorDoRound(AthleteWinnerEnum.AzulWin, motivo);
+            DeclararVencedorDoRound(AthleteWinnerEnum.Blue, motivo);
         }
 
         public override void DeclareRedWin(MotivoVitoriaEnum motivo = default)
         {
-            DeclararVencedorDoRound(AthleteWinnerEnum.VermelhoWin, motivo);
+            DeclararVencedorDoRound(AthleteWinnerEnum.Red, motivo);
         }
 
         private void DeclararVencedorDoRound(AthleteWinnerEnum vencedor, MotivoVitoriaEnum motivo)
@@ -73,7 +73,7 @@ namespace Service
                 return;
             }
 
-            var roundsVitoria = vencedor == AthleteWinnerEnum.AzulWin
+            var roundsVitoria = vencedor == AthleteWinnerEnum.Blue
                 ? _currentMatch.BlueRoundsWinList
                 : _currentMatch.RedRoundsWinList;
             roundsVitoria.Add(_currentMatch.CurrentRound);
@@ -83,17 +83,17 @@ namespace Service
             var metade = (_currentMatch.MatchConfiguration.Rounds / 2) + 1;
             if (roundsVitoria.Count >= metade)
             {
-                ProporResultado(vencedor, MotivoVitoriaEnum.Rounds,
+                ProporResultado(vencedor, MotivoVitoriaEnum.RoundsVencidos,
                     new Domain.Rules.RoundDecidido(_currentMatch.CurrentRound, vencedor, motivo));
             }
             else
             {
                 // A round won short of a majority is only logged, and the bout goes to rest.
-                AddMatchLog(LogHistoryEnum.Rounds, null, null, vencedor, motivo);
+                AddMatchLog(LogHistoryEnum.RoundWinner, null, null, vencedor, motivo);
                 RestTime();
             }
 
-            _currentMatch.OnPropertyChanged(nameof(_currentMatch.Status));
+            _currentMatch.OnPropertyChanged("Status");
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueRoundsWin));
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedRoundsWin));
         }

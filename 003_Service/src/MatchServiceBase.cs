@@ -35,8 +35,7 @@ namespace Service
         #region Contratos com o hardware
         private static readonly DeviceEnum[] JudgeDevices =
         [
-            DeviceEnum.JudgeBluePunch, DeviceEnum.JudgeRedPunch, DeviceEnum.JudgeBlueBody,
-            DeviceEnum.JudgeRedBody, DeviceEnum.JudgeBlueHead, DeviceEnum.JudgeRedHead
+            DeviceEnum.Judge1, DeviceEnum.Judge2, DeviceEnum.Judge3
         ];
         #endregion
 
@@ -155,7 +154,7 @@ namespace Service
 
         // Logs registrados no placar, aplicados com a edição na luta real.
         private readonly List<MatchLog> _logsDaEdicao = [];
-        public static Func<IReadOnlyList<MatchLog>, Task>? GravarLogs { get; set; }
+        public static Func<IReadOnlyList<MatchLog>, Task>? GravarLogs { get; set; } = GravarNoBancoAsync;
         #endregion
 
         #region Variáveis do retrato durável
@@ -407,7 +406,7 @@ namespace Service
                 _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
                 _timer.Start();
 
-                AddMatchLog(LogHistoryEnum.Running);
+                AddMatchLog(LogHistoryEnum.RoundStarted);
             }
         }
 
@@ -443,7 +442,7 @@ namespace Service
             _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
             _timer.Start();
 
-            AddMatchLog(LogHistoryEnum.RestTime);
+            AddMatchLog(LogHistoryEnum.MatchRestTime);
         }
 
         public void KyeShiTime()
@@ -455,12 +454,12 @@ namespace Service
                 _currentMatch.CurrentKyeShiTime = GetTime(_currentMatch.MatchConfiguration.KyeShiTime);
                 _targetKyeShiTime = _currentMatch.CurrentKyeShiTime.TimeOfDay;
                 _lastTickTime = DateTime.Now;
-                _currentMatch.MatchStatus = MatchStatusEnum.KyeShi;
+                _currentMatch.MatchStatus = MatchStatusEnum.KyeShiTime;
                 _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
                 _currentMatch.OnPropertyChanged("CurrentKyeShiTimeString");
                 _timer.Start();
 
-                AddMatchLog(LogHistoryEnum.KyeShiTime);
+                AddMatchLog(LogHistoryEnum.RoundKyeShiTime);
             }
         }
 
@@ -499,7 +498,7 @@ namespace Service
             _currentMatch.CurrentRound++;
             _currentMatch.CurrentTime = GetTime(ObterTempoDoProximoRound());
             _targetTime = _currentMatch.CurrentTime.TimeOfDay;
-            _currentMatch.MatchStatus = MatchStatusEnum.NotStarted;
+            _currentMatch.MatchStatus = MatchStatusEnum.ReadyToStart;
             _timer.Stop();
 
             _currentMatch.OnPropertyChanged(PROPERTY_CURRENT_ROUND_TIME_STRING);
@@ -541,13 +540,13 @@ namespace Service
                     _targetTime = _currentMatch.CurrentTime.TimeOfDay;
                     _lastTickTime = DateTime.Now;
                     _timer.Start();
-                    AddMatchLog(LogHistoryEnum.UnPaused);
+                    AddMatchLog(LogHistoryEnum.RoundRunning);
                 }
                 else
                 {
                     _currentMatch.MatchStatus = MatchStatusEnum.Paused;
                     _timer.Stop();
-                    AddMatchLog(LogHistoryEnum.Paused);
+                    AddMatchLog(LogHistoryEnum.RoundPaused);
                 }
             }
 
@@ -579,7 +578,7 @@ namespace Service
             if (acertou)
                 PlayHitHead?.Invoke();
 
-            var log = hardware ? LogHistoryEnum.PressHeadDevice : LogHistoryEnum.HitHead;
+            var log = hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.Head, null, AthleteWinnerEnum.Blue);
 
             if (acertou)
@@ -594,7 +593,7 @@ namespace Service
         {
             var acertou = AddBluePoint(GlobalRules.GetInstance().HeadTechPoints);
 
-            var log = judge ? LogHistoryEnum.PressHeadJudge : LogHistoryEnum.HitHead;
+            var log = judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.HeadTech, null, AthleteWinnerEnum.Blue);
 
             if (acertou)
@@ -621,7 +620,7 @@ namespace Service
             if (acertou)
                 PlayHitBody?.Invoke();
 
-            var log = hardware ? LogHistoryEnum.PressHeadDevice : LogHistoryEnum.HitHead;
+            var log = hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.Body, null, AthleteWinnerEnum.Blue);
 
             if (acertou)
@@ -637,9 +636,9 @@ namespace Service
             // Low punch hits are recorded only while running, and they never change the points.
             if (!_currentMatch.IsRunning) return;
 
-            _currentMatch.RegistrarGolpe(AthleteWinnerEnum.Blue, HitEnum.Fist);
+            _currentMatch.RegistrarGolpe(AthleteWinnerEnum.Blue, HitEnum.Hit);
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
-            AddMatchLog(LogHistoryEnum.PressHeadJudge, HitEnum.Fist, DeviceEnum.PunchBoardBlue, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Hit, DeviceEnum.BlueBody, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -648,7 +647,7 @@ namespace Service
         {
             var acertou = AddBluePoint(GlobalRules.GetInstance().BodyTechPoints);
 
-            var log = judge ? LogHistoryEnum.PressHeadJudge : LogHistoryEnum.HitHead;
+            var log = judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.BodyTech, null, AthleteWinnerEnum.Blue);
 
             if (acertou)
@@ -666,7 +665,7 @@ namespace Service
             if (acertou)
                 PlayHitBody?.Invoke();
 
-            var log = judge ? LogHistoryEnum.PressHeadJudge : LogHistoryEnum.HitHead;
+            var log = judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.Punch, null, AthleteWinnerEnum.Blue);
 
             if (acertou)
@@ -680,7 +679,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Blue, HitEnum.Head);
             RemoveBluePoint(GlobalRules.GetInstance().HeadPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.Head, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Head, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -688,7 +687,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Blue, HitEnum.HeadTech);
             RemoveBluePoint(GlobalRules.GetInstance().HeadTechPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.HeadTech, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.HeadTech, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -696,7 +695,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Blue, HitEnum.Body);
             RemoveBluePoint(GlobalRules.GetInstance().BodyPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.Body, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Body, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -704,7 +703,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Blue, HitEnum.BodyTech);
             RemoveBluePoint(GlobalRules.GetInstance().BodyTechPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.BodyTech, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.BodyTech, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -712,7 +711,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Blue, HitEnum.Punch);
             RemoveBluePoint(GlobalRules.GetInstance().PunchPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.Punch, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Punch, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -733,7 +732,7 @@ namespace Service
             if (acertou)
                 PlayHitHead?.Invoke();
 
-            var log = hardware ? LogHistoryEnum.PressHeadDevice : LogHistoryEnum.HitHead;
+            var log = hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.Head, null, AthleteWinnerEnum.Red);
 
             if (acertou)
@@ -748,7 +747,7 @@ namespace Service
         {
             var acertou = AddRedPoint(GlobalRules.GetInstance().HeadTechPoints);
 
-            var log = judge ? LogHistoryEnum.PressHeadJudge : LogHistoryEnum.HitHead;
+            var log = judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.HeadTech, null, AthleteWinnerEnum.Red);
 
             if (acertou)
@@ -775,7 +774,7 @@ namespace Service
             if (acertou)
                 PlayHitBody?.Invoke();
 
-            var log = hardware ? LogHistoryEnum.PressHeadDevice : LogHistoryEnum.HitHead;
+            var log = hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.Body, null, AthleteWinnerEnum.Red);
 
             if (acertou)
@@ -789,9 +788,9 @@ namespace Service
         {
             if (!_currentMatch.IsRunning) return;
 
-            _currentMatch.RegistrarGolpe(AthleteWinnerEnum.Red, HitEnum.Fist);
+            _currentMatch.RegistrarGolpe(AthleteWinnerEnum.Red, HitEnum.Hit);
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_RED_POINTS);
-            AddMatchLog(LogHistoryEnum.PressHeadJudge, HitEnum.Fist, DeviceEnum.PunchBoardRed, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Hit, DeviceEnum.RedBody, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -800,7 +799,7 @@ namespace Service
         {
             var acertou = AddRedPoint(GlobalRules.GetInstance().BodyTechPoints);
 
-            var log = judge ? LogHistoryEnum.PressHeadJudge : LogHistoryEnum.HitHead;
+            var log = judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.BodyTech, null, AthleteWinnerEnum.Red);
 
             if (acertou)
@@ -818,7 +817,7 @@ namespace Service
             if (acertou)
                 PlayHitBody?.Invoke();
 
-            var log = judge ? LogHistoryEnum.PressHeadJudge : LogHistoryEnum.HitHead;
+            var log = judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard;
             AddMatchLog(log, HitEnum.Punch, null, AthleteWinnerEnum.Red);
 
             if (acertou)
@@ -832,7 +831,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Red, HitEnum.Head);
             RemoveRedPoint(GlobalRules.GetInstance().HeadPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.Head, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Head, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -840,7 +839,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Red, HitEnum.HeadTech);
             RemoveRedPoint(GlobalRules.GetInstance().HeadTechPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.HeadTech, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.HeadTech, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -848,7 +847,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Red, HitEnum.Body);
             RemoveRedPoint(GlobalRules.GetInstance().BodyPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.Body, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Body, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -856,7 +855,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Red, HitEnum.BodyTech);
             RemoveRedPoint(GlobalRules.GetInstance().BodyTechPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.BodyTech, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.BodyTech, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -864,7 +863,7 @@ namespace Service
         {
             _currentMatch.RemoverGolpe(AthleteWinnerEnum.Red, HitEnum.Punch);
             RemoveRedPoint(GlobalRules.GetInstance().PunchPoints);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.Punch, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Punch, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -956,7 +955,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged("BlueGamJeom");
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_RED_POINTS);
-            AddMatchLog(LogHistoryEnum.HitHead, HitEnum.GamJeom, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.AddScoreboard, HitEnum.GamJeom, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -983,7 +982,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged("BlueGamJeom");
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_RED_POINTS);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.GamJeom, null, AthleteWinnerEnum.Blue);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.GamJeom, null, AthleteWinnerEnum.Blue);
             VerifyEndRound();
         }
 
@@ -1012,7 +1011,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged("RedGamJeom");
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
-            AddMatchLog(LogHistoryEnum.HitHead, HitEnum.GamJeom, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.AddScoreboard, HitEnum.GamJeom, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -1033,7 +1032,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged("RedGamJeom");
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
-            AddMatchLog(LogHistoryEnum.RemoveHit, HitEnum.GamJeom, null, AthleteWinnerEnum.Red);
+            AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.GamJeom, null, AthleteWinnerEnum.Red);
             VerifyEndRound();
         }
 
@@ -1052,9 +1051,9 @@ namespace Service
                 RunOrPause();
 
             ReplayEmAndamento = lado;
-            AddMatchLog(LogHistoryEnum.ReplayPedido, athlete: lado);
+            AddMatchLog(LogHistoryEnum.ReplaySolicitado, athlete: lado);
             _currentMatch.OnPropertyChanged("CotaDeVideo");
-            ReplayAlterado?.Invoke(new SituacaoDoReplay(lado, EtapaDoReplayEnum.AguardandoDecisao));
+            ReplayAlterado?.Invoke(new SituacaoDoReplay(lado, EtapaDoReplayEnum.EmAnalise));
             return true;
         }
 
@@ -1076,9 +1075,9 @@ namespace Service
 
             var log = resultado switch
             {
-                ResultadoDoReplayEnum.MantouOrigem => LogHistoryEnum.ReplayMantido,
-                ResultadoDoReplayEnum.MudouDecisao => LogHistoryEnum.ReplayMudouDecisao,
-                _ => LogHistoryEnum.ReplayAnulado
+                ResultadoDoReplayEnum.Rejeitado => LogHistoryEnum.ReplayRejeitado,
+                ResultadoDoReplayEnum.Aceito => LogHistoryEnum.ReplayAceito,
+                _ => LogHistoryEnum.ReplayCancelado
             };
             AddMatchLog(log, athlete: lado);
             _currentMatch.OnPropertyChanged("CotaDeVideo");
@@ -1088,12 +1087,12 @@ namespace Service
 
         /// <summary>
         /// Encerramento manual da luta: propõe um resultado sem vencedor apurado, com o motivo
-        /// <see cref="MotivoVitoriaEnum.Manual"/>, para o operador decidir.
+        /// <see cref="MotivoVitoriaEnum.NaoInformado"/>, para o operador decidir.
         /// </summary>
         public void EncerrarManualmente()
         {
             if (_currentMatch.IsNotInitialized) return;
-            ProporResultado(AthleteWinnerEnum.None, MotivoVitoriaEnum.Manual, null);
+            ProporResultado(AthleteWinnerEnum.None, MotivoVitoriaEnum.NaoInformado, null);
         }
 
         /// <summary>
@@ -1168,11 +1167,11 @@ namespace Service
             // result itself.
             if (proposta.Round is { } round)
                 AddMatchLog(
-                    LogHistoryEnum.RoundDecidido,
+                    LogHistoryEnum.RoundWinner,
                     motivo: round.Motivo,
                     athlete: round.Vencedor);
 
-            AddMatchLog(LogHistoryEnum.ResultadoConfirmado, motivo: motivo, athlete: vencedor);
+            AddMatchLog(LogHistoryEnum.MatchWinner, motivo: motivo, athlete: vencedor);
 
             FinalizarLuta(vencedor);
             RegistrarResultado(vencedor, motivo);
@@ -1224,7 +1223,7 @@ namespace Service
             _currentMatch.OnPropertyChanged(PROPERTY_BLUE_ROUNDS_WIN);
             _currentMatch.OnPropertyChanged(PROPERTY_RED_ROUNDS_WIN);
 
-            AddMatchLog(LogHistoryEnum.FinishedMatch);
+            AddMatchLog(LogHistoryEnum.EndMatch);
 
             OnMatchFinished?.Invoke(_currentMatch);
         }
@@ -1232,7 +1231,7 @@ namespace Service
         public static Action<CurrentMatch>? OnMatchFinished { get; set; }
 
         /// <summary>Grava o resultado confirmado da luta.</summary>
-        public static Func<ResultadoDaLuta, Task>? GravarResultado { get; set; }
+        public static Func<ResultadoDaLuta, Task>? GravarResultado { get; set; } = GravarResultadoNoBancoAsync;
 
         private void RegistrarResultado(AthleteWinnerEnum vencedor, MotivoVitoriaEnum motivo)
         {
@@ -1395,7 +1394,7 @@ namespace Service
         {
             _roundEmCorrecao = true;
             _decisaoDeVencedorPendente = true;
-            AddMatchLog(LogHistoryEnum.CorrecaoSolicitada);
+            AddMatchLog(LogHistoryEnum.RoundEmCorrecao);
             solicitarCorrecao();
         }
 
@@ -1427,7 +1426,7 @@ namespace Service
             }
 
             _currentMatch.MatchStatus = MatchStatusEnum.Paused;
-            AddMatchLog(LogHistoryEnum.CorrecaoConcluida);
+            AddMatchLog(LogHistoryEnum.RoundReaberto);
             _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
         }
 
@@ -1457,7 +1456,7 @@ namespace Service
 
             // When the referee picks the side the scoring suggested, that motive is kept. Any
             // other choice is recorded as a judge decision.
-            var motivo = vencedor == decisao.Vencedor ? decisao.Motivo : MotivoVitoriaEnum.WinnerJudge;
+            var motivo = vencedor == decisao.Vencedor ? decisao.Motivo : MotivoVitoriaEnum.DecisaoDeSuperioridade;
 
             if (vencedor == AthleteWinnerEnum.Blue)
                 DeclareBlueWin(motivo);
@@ -1518,7 +1517,7 @@ namespace Service
             // reschedule expiry.
             if (!validador.RegistrarVoto(deviceEnum, instante)) return;
 
-            AddMatchLog(LogHistoryEnum.PressHeadJudge, HitEnum.BodyTech, deviceEnum, athleteWinnerEnum);
+            AddMatchLog(LogHistoryEnum.Joystick, HitEnum.BodyTech, deviceEnum, athleteWinnerEnum);
             SincronizarVotos();
             AgendarExpiracaoDosVotos();
             // A technical point needs the judges' votes and the sensor impact of the same side in
@@ -1593,7 +1592,7 @@ namespace Service
             // window, is not logged and does not schedule expiry.
             if (!validador.Registrar(juiz, Agora)) return false;
 
-            AddMatchLog(LogHistoryEnum.PressHeadJudge, golpe, juiz, atleta);
+            AddMatchLog(LogHistoryEnum.Joystick, golpe, juiz, atleta);
             SincronizarVotos();
             AgendarExpiracaoDosVotos();
             // The threshold is read from GlobalRules on each vote, so a configuration change
@@ -1803,7 +1802,7 @@ namespace Service
                 {
                     switch (frameRecept.Device)
                     {
-                        case DeviceEnum.PunchBoardBlue:
+                        case DeviceEnum.BlueBody:
                             _currentMatch.BlueHit = frameRecept.Value;
                             _currentMatch.OnPropertyChanged("BlueHit");
 
@@ -1817,7 +1816,7 @@ namespace Service
                             break;
 
 
-                        case DeviceEnum.PunchBoardRed:
+                        case DeviceEnum.RedBody:
                             _currentMatch.RedHit = frameRecept.Value;
                             _currentMatch.OnPropertyChanged("RedHit");
 
@@ -1828,7 +1827,7 @@ namespace Service
                             break;
 
 
-                        case DeviceEnum.HeadBoardBlue:
+                        case DeviceEnum.BlueHead:
                             _currentMatch.BlueHit = frameRecept.Value;
                             _currentMatch.OnPropertyChanged("BlueHit");
 
@@ -1836,7 +1835,7 @@ namespace Service
                                 AddBlueHeadPoint();
                             break;
 
-                        case DeviceEnum.HeadBoardRed:
+                        case DeviceEnum.RedHead:
                             _currentMatch.RedHit = frameRecept.Value;
                             _currentMatch.OnPropertyChanged("RedHit");
 

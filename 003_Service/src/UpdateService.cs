@@ -21,10 +21,13 @@ namespace Service
         private static readonly TimeSpan TempoLimiteVerificacao = TimeSpan.FromSeconds(15);
 
         private readonly HttpClient _httpClient;
+        private readonly string _urlDaApi;
 
-        public UpdateService()
+        /// <summary><paramref name="urlDaApi"/>: o endereço da verificação; sem ele, <c>API_URL</c>.</summary>
+        public UpdateService(string? urlDaApi = null)
         {
             _httpClient = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+            _urlDaApi = urlDaApi ?? API_URL;
         }
 
         /// <summary>Null quando não foi possível consultar; só o cancelamento do chamador passa adiante.</summary>
@@ -34,7 +37,7 @@ namespace Service
             limite.CancelAfter(TempoLimiteVerificacao);
             try
             {
-                var json = await _httpClient.GetStringAsync(API_URL, limite.Token);
+                var json = await _httpClient.GetStringAsync(_urlDaApi, limite.Token);
                 var opcoes = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
                 return JsonSerializer.Deserialize<Domain.Entities.UpdateResponseModel>(json, opcoes);
             }

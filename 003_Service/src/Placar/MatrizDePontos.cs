@@ -38,7 +38,7 @@ namespace Service.Placar
         //So alguns golpes entram na matriz.
         public static bool EhGolpeDaMatriz(HitEnum golpe) => golpe switch
         {
-            HitEnum.HandTargetQuit or HitEnum.KickTargetQuit or HitEnum.PunchQuit => true,
+            HitEnum.HeadTech or HitEnum.BodyTech or HitEnum.Punch => true,
             _ => false
         };
 

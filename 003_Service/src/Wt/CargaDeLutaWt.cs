@@ -55,9 +55,9 @@ namespace Service.Wt
         {
             var normal = (regra ?? string.Empty).Trim();
             if (normal.Equals(RegraMelhorDeTres, StringComparison.OrdinalIgnoreCase))
-                return Domain.Enums.VictoryCriteriaEnum.MajorityRounds;
+                return Domain.Enums.VictoryCriteriaEnum.Rounds;
             if (normal.Equals(RegraConvencional, StringComparison.OrdinalIgnoreCase))
-                return Domain.Enums.VictoryCriteriaEnum.ArithmeticalSum;
+                return Domain.Enums.VictoryCriteriaEnum.Points;
             return null;
         }
 

@@ -53,7 +53,7 @@ public static class MontadorWt
     {
         // A draw leaves both homeType and awayType null, so neither side is written as WIN or
         // LOSS.
-        if (vencedor == AthleteWinnerEnum.Draw) return null;
+        if (vencedor == AthleteWinnerEnum.None) return null;
 
         return vencedor == lado ? "WIN" : "LOSS";
     }

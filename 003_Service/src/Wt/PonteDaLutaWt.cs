@@ -67,13 +67,13 @@ public sealed class PonteDaLutaWt : IDisposable
             return;
         }
 
-        // The fight counts as finished only when a winner is Athlete1 or Athlete2; any other
-        // winner value sends false.
+        // The fight counts as finished only when a winner is Blue or Red; any other winner
+        // value sends false.
         _processador.DefinirLuta(
             luta?.FightId,
             luta is null ? null : EstadoDe(luta),
-            luta?.AthleteWinner is AthleteWinnerEnum.Athlete1
-                                or AthleteWinnerEnum.Athlete2);
+            luta?.AthleteWinner is AthleteWinnerEnum.Blue
+                                or AthleteWinnerEnum.Red);
 
         if (luta?.IsRunning == true)
         {
@@ -126,10 +126,10 @@ public sealed class PonteDaLutaWt : IDisposable
         luta.MatchStatus
             is MatchStatusEnum.Running
             or MatchStatusEnum.Paused
-            or MatchStatusEnum.KyeShi
+            or MatchStatusEnum.KyeShiTime
             or MatchStatusEnum.Finished
-            or MatchStatusEnum.GoldSilverFinished
-            || (luta.MatchStatus == MatchStatusEnum.ConfirmationWaiting && luta.CurrentRound > 1);
+            or MatchStatusEnum.RestTime
+            || (luta.MatchStatus == MatchStatusEnum.AguardandoConfirmacao && luta.CurrentRound > 1);
 
     /// <summary>
     /// O registro de <paramref name="log"/> com o placar que ele gravou; os
@@ -137,10 +137,10 @@ public sealed class PonteDaLutaWt : IDisposable
     /// </summary>
     public static RegistroLutaWt RegistroDe(MatchLog log, CurrentMatch luta)
     {
-        // Points go only on the winner record: Athlete2 takes red hits, and any other value,
+        // Points go only on the winner record: Red takes red hits, and any other value,
         // including a missing athlete, takes blue.
-        var pontos = log.History == LogHistoryEnum.AthleteWinner
-            ? log.Athlete.GetValueOrDefault() == AthleteWinnerEnum.Athlete2
+        var pontos = log.History == LogHistoryEnum.MatchWinner
+            ? log.Athlete.GetValueOrDefault() == AthleteWinnerEnum.Red
                 ? luta.RedHit
                 : luta.BlueHit
             : 0;
@@ -165,7 +165,7 @@ public sealed class PonteDaLutaWt : IDisposable
     /// </summary>
     public static PlacarWt? PlacarDaLutaDe(CurrentMatch luta)
     {
-        if (luta.MatchConfiguration?.VictoryCriteria != VictoryCriteriaEnum.Best_of_3)
+        if (luta.MatchConfiguration?.VictoryCriteria != VictoryCriteriaEnum.Rounds)
         {
             return null;
         }

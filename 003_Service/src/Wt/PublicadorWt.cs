@@ -173,14 +173,14 @@ public sealed class PublicadorWt
 
         // VerificationOver keeps the stored score, so "anterior" stays the score before
         // verification on the next records too.
-        if (registro.Historico != LogHistoryEnum.VerificationOver)
+        if (registro.Historico != LogHistoryEnum.MatchRestTime)
         {
             sessao.UltimoPlacar = registro.Placar;
         }
 
         switch (registro.Historico)
         {
-            case LogHistoryEnum.Round:
+            case LogHistoryEnum.RoundStarted:
                 // A round can arrive before any explicit start. MATCH_START is sent once, ahead of
                 // the first ROUND_START.
                 if (!sessao.LutaIniciada)
@@ -193,7 +193,7 @@ public sealed class PublicadorWt
                 sessao.RoundEncerrado = false;
                 break;
 
-            case LogHistoryEnum.VerificationOver:
+            case LogHistoryEnum.MatchRestTime:
                 /* Um "ROUND_END" por round, com o placar de antes deste registro. */
                 if (!sessao.RoundEncerrado)
                 {
@@ -204,20 +204,19 @@ public sealed class PublicadorWt
 
                 break;
 
-            case LogHistoryEnum.Pause:
+            case LogHistoryEnum.RoundPaused:
                 pendentes.Add(EnfileirarAcao("MATCH_TIMEOUT", registro));
                 break;
 
-            case LogHistoryEnum.Continue:
+            case LogHistoryEnum.RoundRunning:
                 pendentes.Add(EnfileirarAcao("MATCH_RESUME", registro));
                 break;
 
-            case LogHistoryEnum.Approach:
-            case LogHistoryEnum.Punch:
-            case LogHistoryEnum.Kick:
-            case LogHistoryEnum.Tech:
+            case LogHistoryEnum.Joystick:
+            case LogHistoryEnum.Hardware:
+            case LogHistoryEnum.AddScoreboard:
                 /* Vindo de um dispositivo, a aproximação não vira ação. */
-                if (registro.Historico == LogHistoryEnum.Approach && registro.Dispositivo is not null)
+                if (registro.Historico == LogHistoryEnum.Joystick && registro.Dispositivo is not null)
                 {
                     break;
                 }
@@ -234,7 +233,7 @@ public sealed class PublicadorWt
                 break;
 
             /* Decisão de round: fecha o round e manda o resultado intermediário. */
-            case LogHistoryEnum.Judgment:
+            case LogHistoryEnum.RoundWinner:
                 // A judgment with no athlete neither ends the round nor sends a result.
                 if (registro.Atleta is { } vencedorDoRound)
                 {
@@ -251,7 +250,7 @@ public sealed class PublicadorWt
 
                 break;
 
-            case LogHistoryEnum.Decision:
+            case LogHistoryEnum.MatchWinner:
                 if (registro.Atleta is { } vencedorDecidido)
                 {
                     // The result is written before MATCH_END, so it takes the lower position.
@@ -270,9 +269,9 @@ public sealed class PublicadorWt
 
                 break;
 
-            case LogHistoryEnum.FightOver:
+            case LogHistoryEnum.EndMatch:
                 // Any other winner value writes nothing, and the session stays open.
-                if (registro.VencedorDaLuta is AthleteWinnerEnum.Winner1 or AthleteWinnerEnum.Winner2)
+                if (registro.VencedorDaLuta is AthleteWinnerEnum.Blue or AthleteWinnerEnum.Red)
                 {
                     // A fight-over always reports the decision as "RSC".
                     pendentes.Add(EnfileirarResultado(
@@ -312,7 +311,7 @@ public sealed class PublicadorWt
                 Acao: "MATCH_TIME",
                 HitLevel: 0,
                 Round: estado.Round,
-                Tempo: estado.Restante,
+                TempoDoRound: estado.Restante,
                 Position: position,
                 Placar: estado.Placar,
                 Instante: _relogio.Invoke(),
@@ -339,7 +338,7 @@ public sealed class PublicadorWt
                 Acao: "MATCH_END",
                 HitLevel: 0,
                 Round: 0,
-                Tempo: TimeSpan.Zero,
+                TempoDoRound: TimeSpan.Zero,
                 Position: position,
                 Placar: PlacarWt.Zerado,
                 Instante: _relogio.Invoke(),
@@ -368,7 +367,7 @@ public sealed class PublicadorWt
                 Acao: acao,
                 HitLevel: hitLevel,
                 Round: round,
-                Tempo: tempo,
+                TempoDoRound: tempo,
                 Position: position,
                 Placar: placar,
                 Instante: _relogio.Invoke(),

@@ -29,5 +29,5 @@ public sealed record RegistroLutaWt(
     PlacarWt Placar,
     int HitLevel,
     DeviceEnum? Dispositivo = null,
-    AthleteWinnerEnum VencedorDaLuta = AthleteWinnerEnum.Default,
+    AthleteWinnerEnum VencedorDaLuta = AthleteWinnerEnum.None,
     PlacarWt? PlacarDaLuta = null);

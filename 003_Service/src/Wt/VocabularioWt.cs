@@ -67,7 +67,7 @@ public static class VocabularioWt
     // --- Atleta ------------------------------------------------------------
 
     public static string Lado(AthleteWinnerEnum atleta) =>
-        atleta == AthleteWinnerEnum.Blue ? "AWAY" : "HOME";
+        atleta == AthleteWinnerEnum.Blue ? "HOME" : "AWAY";
 
     // --- Golpe e pontuação -------------------------------------------------
 
@@ -78,10 +78,10 @@ public static class VocabularioWt
     public static string? SufixoDoGolpe(HitEnum golpe) => golpe switch
     {
         HitEnum.Punch => "PUNCH",
-        HitEnum.Kick => "KICK",
-        HitEnum.GirarKick => "TURNING_KICK",
-        HitEnum.HeadKick => "HEAD",
-        HitEnum.GirarHeadKick => "TURNING_HEAD",
+        HitEnum.Body => "KICK",
+        HitEnum.BodyTech => "TURNING_KICK",
+        HitEnum.Head => "HEAD",
+        HitEnum.HeadTech => "TURNING_HEAD",
         _ => null,
     };
 
@@ -96,11 +96,11 @@ public static class VocabularioWt
 
         // The foul is checked before the suffix, because it has no scoring suffix and would
         // otherwise come back null.
-        if (golpe == HitEnum.HitFoulDefault)
+        if (golpe == HitEnum.GamJeom)
             return $"PENALTY_{Lado(atleta)}";
 
         var sufixo = SufixoDoGolpe(golpe);
-        // For example, Kick by Blue gives "SCORE_AWAY_KICK".
+        // For example, Body by Blue gives "SCORE_HOME_KICK".
         return sufixo is null ? null : $"SCORE_{Lado(atleta)}_{sufixo}";
     }
 
