@@ -29,6 +29,7 @@ public class PontosTests : LutaDeTeste
 
         // Turning body kick: the sensor's body point, then the judges' technical votes.
         Sensor(DeviceEnum.RedBody, 50);
+        Esperar(() => luta.TotalRedPoints == 3);
         Sensor(DeviceEnum.Judge1, 2);
         Sensor(DeviceEnum.Judge3, 2);
         Esperar(() => luta.TotalRedPoints == 7);
@@ -53,7 +54,7 @@ public class PontosTests : LutaDeTeste
         {
             using var banco = new BaseContext();
             resultado = banco.ResultadosDasLutas.SingleOrDefault(x => x.FightId == fightId);
-            return resultado != null && new MatchLogService().ObterLogsDaLuta(fightId).Any(x => x.History == LogHistoryEnum.EndMatch);
+            return resultado != null && new MatchLogService().ObterLogsDaLuta(fightId).Count == luta.MatchLogs.Count;
         });
         Assert.Equal((AthleteWinnerEnum.Red, MotivoVitoriaEnum.MaisPontos, "PTF", 2, 9), (resultado!.Vencedor, resultado.Motivo, resultado.CodigoDecisao, resultado.PontosAzul, resultado.PontosVermelho));
 
