@@ -9,7 +9,7 @@ dotnet stubs/WtServidor/bin/Debug/net10.0/WtServidor.dll "$porta" stubs/WtServid
 servidor=$!
 trap 'kill $servidor' EXIT
 for _ in $(seq 50); do
-    curl -s "http://127.0.0.1:$porta/status" >/dev/null && break
+    (exec 3<>"/dev/tcp/127.0.0.1/$porta") 2>/dev/null && break
     sleep 0.2
 done
 dotnet run --no-build --project Exemplo -- "http://127.0.0.1:$porta" 1
