@@ -95,22 +95,15 @@ public sealed class EntregadorWt
         _cliente.TestarAsync(url ?? _configuracao().Url);
 
     /// <summary>
-    /// A batida do relógio vai direto, sem passar pela caixa; uma falha é esquecida.
+    /// A batida do relógio vai direto, sem passar pela caixa; uma falha é esquecida (o cliente
+    /// devolve a falha na resposta, sem lançar).
     /// </summary>
     public async Task EnviarBatidaAsync(ItemCaixaSaidaWt batida)
     {
         var configuracao = _configuracao();
 
-        if (EstadoDaConfiguracao(configuracao) is not null)
-            return;
-
-        try
-        {
+        if (EstadoDaConfiguracao(configuracao) is null)
             await _cliente.EnviarAsync(configuracao.Url, batida.Rota, batida.IdLutaWt, batida.Corpo);
-        }
-        catch (Exception)
-        {
-        }
     }
 
     private async Task EntregarAsync()

@@ -22,9 +22,5 @@ public static class GlobalRules
 
     public static GlobalRulesModel GetInstance() => _instance;
 
-    public static void SetInstance(GlobalRulesModel rules)
-    {
-        ArgumentNullException.ThrowIfNull(rules);
-        _instance = rules;
-    }
+    public static void SetInstance(GlobalRulesModel rules) => _instance = rules;
 }
