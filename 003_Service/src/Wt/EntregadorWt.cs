@@ -169,7 +169,6 @@ public sealed class EntregadorWt
 
         _repositorio.RegistrarFalha(item.Id, erro);
         RegistrarContato(EstadoIntegracaoWt.SemConexao);
-        Atualizar();
         return EsperaSemConexao;
     }
 
