@@ -62,9 +62,9 @@ namespace Data
         {
             try
             {
-                // Tentativa simples: select + count basta para disparar Microsoft.Data.Sqlite.SqliteException
+                // Ler uma linha com todas as colunas mapeadas dispara Microsoft.Data.Sqlite.SqliteException
                 // se a tabela estiver formatada errado (no-such-column) ou não existir.
-                _ = Fights.Count();
+                _ = Fights.AsNoTracking().FirstOrDefault();
             }
             catch (Exception ex) when (IsSchemaRelatedException(ex))
             {
