@@ -32,7 +32,7 @@ public class PontosTests : LutaDeTeste
         Esperar(() => luta.TotalRedPoints == 3);
         Sensor(DeviceEnum.Judge1, 2);
         Sensor(DeviceEnum.Judge3, 2);
-        Esperar(() => luta.TotalRedPoints == 7);
+        Esperar(() => luta.TotalRedPoints == 5);
         Assert.Equal([HitEnum.Punch, HitEnum.Body, HitEnum.BodyTech], Ler(() => luta.RedHits.ToList()));
 
         // A gam-jeom in the last seconds gives the opponent the late extra point.
@@ -43,7 +43,7 @@ public class PontosTests : LutaDeTeste
             servico.AddBlueGamJeom();
             servico.RunOrPause();
         });
-        Assert.Equal(9, Ler(() => luta.TotalRedPoints));
+        Assert.Equal(7, Ler(() => luta.TotalRedPoints));
 
         // Time runs out: the referee is asked for the round, then the operator confirms.
         Esperar(() => luta.IsFinished);
@@ -56,7 +56,7 @@ public class PontosTests : LutaDeTeste
             resultado = banco.ResultadosDasLutas.SingleOrDefault(x => x.FightId == fightId);
             return resultado != null && new MatchLogService().ObterLogsDaLuta(fightId).Count == luta.MatchLogs.Count;
         });
-        Assert.Equal((AthleteWinnerEnum.Red, MotivoVitoriaEnum.MaisPontos, "PTF", 2, 9), (resultado!.Vencedor, resultado.Motivo, resultado.CodigoDecisao, resultado.PontosAzul, resultado.PontosVermelho));
+        Assert.Equal((AthleteWinnerEnum.Red, MotivoVitoriaEnum.MaisPontos, "PTF", 2, 7), (resultado!.Vencedor, resultado.Motivo, resultado.CodigoDecisao, resultado.PontosAzul, resultado.PontosVermelho));
 
         var historico = new MatchLogService().ObterLogsDaLuta(fightId).Select(x => x.History).ToList();
         Assert.Equal(LogHistoryEnum.RoundStarted, historico[0]);

@@ -8,8 +8,9 @@ public static class PontuacaoPadrao
     public const int Soco = 1;
     public const int Tronco = 2;
     public const int Cabeca = 3;
-    public const int TroncoComGiro = 4;
-    public const int CabecaComGiro = 5;
+    // Com giro: o extra somado ao ponto do sensor (tronco 2 + 2 = 4, cabeça 3 + 2 = 5).
+    public const int TroncoComGiro = 2;
+    public const int CabecaComGiro = 2;
     public const int ConfirmacaoDeJuizes = 2;
 
     /// <summary>
