@@ -138,7 +138,7 @@ public sealed class PublicadorWt
 
         if (!estado.RoundEmCurso)
         {
-            // Between rounds, marking the round as ended stops a later VerificationOver from
+            // Between rounds, marking the round as ended stops a later MatchRestTime from
             // sending a second ROUND_END.
             _sessao.RoundEncerrado = true;
             return pendentes;
@@ -171,8 +171,8 @@ public sealed class PublicadorWt
         /* O placar de antes deste registro. O fim da verificação não muda o placar guardado. */
         var anterior = sessao.UltimoPlacar;
 
-        // VerificationOver keeps the stored score, so "anterior" stays the score before
-        // verification on the next records too.
+        // MatchRestTime keeps the stored score, so "anterior" stays the score before the rest
+        // on the next records too.
         if (registro.Historico != LogHistoryEnum.MatchRestTime)
         {
             sessao.UltimoPlacar = registro.Placar;
