@@ -40,6 +40,7 @@ public class SerialConnection : ISubject
     private ManualResetEventSlim? _handshakeRecebido;
     private bool _serialPortConnected;
     private Timer? _timer;
+    private Task _fechamentoDaPorta = Task.CompletedTask;
     private EstadoDaConexao? _ultimoEstadoNotificado;
 
     private List<DateTime> _blueHeadLastRead = [];
@@ -239,6 +240,8 @@ public class SerialConnection : ISubject
     public int Connect(int? serialPort = null)
     {
         Disconnected();
+        // The old port must be closed before the same port can be opened again.
+        _fechamentoDaPorta.Wait();
 
         IEnumerable<(string Nome, int Numero)> candidatas = ObterPortasSeriais();
 
@@ -302,6 +305,10 @@ public class SerialConnection : ISubject
             // Detaches the handle before it is disposed, so a late reply cannot Set a disposed
             // event.
             EsquecerHandshake(handshake);
+
+            // Disconnected also releases the wait; only a reply on the port still in place counts.
+            lock (_travaPorta)
+                recebeuHandshake &= ReferenceEquals(SerialPort, porta) && _serialPortConnected;
 
             if (!recebeuHandshake)
             {
@@ -390,8 +397,9 @@ public class SerialConnection : ISubject
 
         _analisador.Limpar();
 
-        // Close runs on a background task so that the caller does not wait for the port to close.
-        Task.Run(() =>
+        // Close runs on a background task so that the caller does not wait for the port to close;
+        // Connect waits for it before it opens a port again.
+        _fechamentoDaPorta = Task.Run(() =>
         {
             try
             {
