@@ -526,13 +526,15 @@ namespace Service
         public void RunOrPause()
         {
             // Pause and resume are locked while the operator corrects a round.
-            // ConcluirCorrecaoDoRound decides how the match continues.
+            // ConcluirCorrecaoDoRound decides how the match continues. The rest is not paused
+            // either: it is not round time, and Timeout skips it.
             if (_roundEmCorrecao)
                 return;
 
             if (!_currentMatch.IsNotInitialized
                 && !_currentMatch.IsFinished
-                && !_currentMatch.IsAguardandoConfirmacao)
+                && !_currentMatch.IsAguardandoConfirmacao
+                && !_currentMatch.IsRestTime)
             {
                 if (_currentMatch.IsPaused)
                 {
@@ -946,11 +948,14 @@ namespace Service
             else if (!pontos.HasValue && IsLateRound())
             {
                 // With GamJeomLatePoints 2 the opponent gets 1 extra point. With a value of 1 or
-                // less, only the late counter grows.
+                // less there is no extra, and the late counter, which counts the penalties that
+                // gave one, does not grow.
                 var extra = _currentMatch.MatchConfiguration.GamJeomLatePoints - 1;
                 if (extra > 0)
+                {
                     _currentMatch.RedPoints += extra;
-                _currentMatch.BlueLateGamJeomCount++;
+                    _currentMatch.BlueLateGamJeomCount++;
+                }
             }
 
             _currentMatch.OnPropertyChanged("BlueGamJeom");
@@ -970,12 +975,12 @@ namespace Service
                 _currentMatch.BlueGamJeom--;
 
                 // The late extra is subtracted using the current GamJeomLatePoints even when the
-                // penalty was an explicit 2. The opponent's points never go below zero.
+                // penalty was an explicit 2, and at least the explicit 2's one point. The
+                // opponent's points never go below zero.
                 if (_currentMatch.BlueLateGamJeomCount > 0)
                 {
-                    var extra = _currentMatch.MatchConfiguration.GamJeomLatePoints - 1;
-                    if (extra > 0)
-                        _currentMatch.RedPoints = Math.Max(0, _currentMatch.RedPoints - extra);
+                    var extra = Math.Max(1, _currentMatch.MatchConfiguration.GamJeomLatePoints - 1);
+                    _currentMatch.RedPoints = Math.Max(0, _currentMatch.RedPoints - extra);
                     _currentMatch.BlueLateGamJeomCount--;
                 }
             }
@@ -1005,8 +1010,10 @@ namespace Service
             {
                 var extra = _currentMatch.MatchConfiguration.GamJeomLatePoints - 1;
                 if (extra > 0)
+                {
                     _currentMatch.BluePoints += extra;
-                _currentMatch.RedLateGamJeomCount++;
+                    _currentMatch.RedLateGamJeomCount++;
+                }
             }
 
             _currentMatch.OnPropertyChanged("RedGamJeom");
@@ -1023,9 +1030,8 @@ namespace Service
 
                 if (_currentMatch.RedLateGamJeomCount > 0)
                 {
-                    var extra = _currentMatch.MatchConfiguration.GamJeomLatePoints - 1;
-                    if (extra > 0)
-                        _currentMatch.BluePoints = Math.Max(0, _currentMatch.BluePoints - extra);
+                    var extra = Math.Max(1, _currentMatch.MatchConfiguration.GamJeomLatePoints - 1);
+                    _currentMatch.BluePoints = Math.Max(0, _currentMatch.BluePoints - extra);
                     _currentMatch.RedLateGamJeomCount--;
                 }
             }
@@ -1233,6 +1239,9 @@ namespace Service
         /// <summary>Grava o resultado confirmado da luta.</summary>
         public static Func<ResultadoDaLuta, Task>? GravarResultado { get; set; } = GravarResultadoNoBancoAsync;
 
+        /// <summary>Avisa, fora do dispatcher, que a gravação dos logs ou do resultado falhou.</summary>
+        public static event Action<Exception>? FalhaAoGravar;
+
         private void RegistrarResultado(AthleteWinnerEnum vencedor, MotivoVitoriaEnum motivo)
         {
             // Without a FightId the result is not stored, and the match is still finished in
@@ -1258,16 +1267,17 @@ namespace Service
             // Assíncrono para não travar a UI.
             var gravar = GravarResultado;
 
-            // This is fire-and-forget on the thread pool. Write errors are swallowed and the UI
-            // never learns about them.
+            // This is fire-and-forget on the thread pool. A write error, or no writer, is reported
+            // through FalhaAoGravar.
             _ = Task.Run(async () =>
             {
                 try
                 {
                     await gravar!(resultado);
                 }
-                catch (Exception)
+                catch (Exception erro)
                 {
+                    FalhaAoGravar?.Invoke(erro);
                 }
             });
         }
@@ -1967,8 +1977,9 @@ namespace Service
                 {
                     await gravar!(logs);
                 }
-                catch (Exception)
+                catch (Exception erro)
                 {
+                    FalhaAoGravar?.Invoke(erro);
                 }
             });
         }

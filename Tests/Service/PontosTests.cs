@@ -104,6 +104,48 @@ public class PontosTests : LutaDeTeste
         Assert.Throws<ArgumentOutOfRangeException>(() => Executar(() => servico.AddRedGamJeom(3)));
         Executar(servico.RemoveRedGamJeom);
         Assert.Equal((1, 1, 0), Ler(() => (luta.TotalBluePoints, luta.RedGamJeom, luta.RedLateGamJeomCount)));
+
+        // With no late extra configured, removing an explicit two still takes back its extra point.
+        var config = Config();
+        config.GamJeomLatePoints = 1;
+        var semExtra = new CurrentMatch(config);
+        var outro = Servico(new MatchByPointsService(semExtra, false));
+        Executar(() =>
+        {
+            outro.Run();
+            outro.AddBlueGamJeom(2);
+            outro.RemoveBlueGamJeom();
+        });
+        Assert.Equal((0, 0, 0), Ler(() => (semExtra.TotalRedPoints, semExtra.BlueGamJeom, semExtra.BlueLateGamJeomCount)));
+    }
+
+    [Fact]
+    public void A_failed_write_of_the_result_is_reported()
+    {
+        var config = Config();
+        config.MaxGamJeom = 1;
+        var luta = new CurrentMatch(config) { FightId = -1 };
+        var servico = Servico(new MatchByPointsService(luta, false));
+        var falhas = new System.Collections.Concurrent.ConcurrentBag<string>();
+        Action<Exception> avisar = erro => falhas.Add(erro.Message);
+        var (gravarLogs, gravarResultado) = (MatchServiceBase.GravarLogs, MatchServiceBase.GravarResultado);
+        MatchServiceBase.FalhaAoGravar += avisar;
+        MatchServiceBase.GravarLogs = _ => Task.CompletedTask;
+        MatchServiceBase.GravarResultado = _ => throw new IOException("resultado");
+        try
+        {
+            Executar(() =>
+            {
+                servico.Run();
+                servico.AddRedGamJeom();
+            });
+            Esperar(() => falhas.Contains("resultado"));
+        }
+        finally
+        {
+            MatchServiceBase.FalhaAoGravar -= avisar;
+            (MatchServiceBase.GravarLogs, MatchServiceBase.GravarResultado) = (gravarLogs, gravarResultado);
+        }
     }
 
     [Fact]

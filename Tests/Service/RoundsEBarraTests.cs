@@ -37,6 +37,8 @@ public class RoundsEBarraTests : LutaDeTeste
         Executar(servico.Run);
         Sensor(DeviceEnum.RedBody, 50);
         Esperar(() => luta.IsRestTime);
+        // Pause and resume leave the rest alone, so it never runs as round time.
+        Assert.True(Ler(() => { servico.RunOrPause(); servico.RunOrPause(); return luta.IsRestTime; }));
 
         Assert.Equal((1, false), (luta.RedRoundsWin, luta.IsFinished));
         Assert.Equal(MotivoVitoriaEnum.DiferencaDePontos, luta.MatchLogs.Single(x => x.History == LogHistoryEnum.RoundWinner).MotivoVitoria);
