@@ -73,9 +73,9 @@ public sealed class PublicadorWt
         var pendentes = new List<ItemCaixaSaidaWt>();
         var abertas = _repositorio.UltimasSessoes();
 
-        // Every open session except the incoming fight's own gets a MATCH_END. The incoming
-        // fight's session is decided below, either resumed or closed.
-        foreach (var passada in abertas.Where(sessao => !sessao.Encerrada && sessao.FightId != luta?.FightId))
+        // Every open session gets a MATCH_END, except the own session of an incoming fight that
+        // is not finalized, which is decided below, either resumed or closed.
+        foreach (var passada in abertas.Where(sessao => !sessao.Encerrada && (sessao.FightId != luta?.FightId || luta.Finalizada)))
         {
             pendentes.Add(Descarregar(passada));
         }
@@ -237,7 +237,9 @@ public sealed class PublicadorWt
                 // A judgment with no athlete neither ends the round nor sends a result.
                 if (registro.Atleta is { } vencedorDoRound)
                 {
-                    pendentes.Add(EnfileirarAcao("ROUND_END", registro));
+                    // A round already ended by MatchRestTime gets only its result.
+                    if (!sessao.RoundEncerrado)
+                        pendentes.Add(EnfileirarAcao("ROUND_END", registro));
                     sessao.RoundEncerrado = true;
 
                     pendentes.Add(EnfileirarResultado(
