@@ -43,8 +43,12 @@ public class BancoTests : IDisposable
         {
             contexto.Database.EnsureCreated();
             contexto.Fights.Add(new Fight { MatchNumber = "001", BlueAthleteName = "A", RedAthleteName = "B", CreatedAt = DateTime.Now, IsActive = true });
+            contexto.Set<MatchConfiguration>().Add(new MatchConfiguration { GamJeomLatePoints = 0, PontosGoldenRound = 0, CotaDeVideo = 0 });
             contexto.SaveChanges();
         }
+
+        // A zero that the entity was given is stored, not replaced by the column's default.
+        Assert.Equal(["0|0|0"], Consultar("SELECT GamJeomLatePoints, PontosGoldenRound, CotaDeVideo FROM TBL_MATCH_CONFIGURATION"));
 
         var tabelas = Consultar("SELECT name FROM sqlite_master WHERE type = 'table'");
         Assert.Superset(new HashSet<string> { "Fights", "MatchLogs", "TBL_GLOBAL_RULES", "TBL_MATCH_CONFIGURATION", "itens_caixa_saida_wt", "resultados_luta" }, tabelas.ToHashSet());

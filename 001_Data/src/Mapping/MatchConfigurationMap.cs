@@ -28,15 +28,18 @@ public class MatchConfigurationMap : IEntityTypeConfiguration<MatchConfiguration
             .HasColumnName("MAX_GAMJEOM");
 
         // These defaults are database defaults, so EF applies them only on insert when the
-        // property holds its CLR default, such as 0.
+        // property holds its sentinel. The sentinel is the default itself, so an explicit 0 is
+        // stored as 0.
         builder.Property(e => e.GamJeomLateSeconds)
             .HasDefaultValue(0);
 
         builder.Property(e => e.GamJeomLatePoints)
-            .HasDefaultValue(2);
+            .HasDefaultValue(2)
+            .HasSentinel(2);
 
         builder.Property(e => e.CotaDeVideo)
-            .HasDefaultValue(1);
+            .HasDefaultValue(1)
+            .HasSentinel(1);
 
         builder.Property(e => e.Rounds)
             .HasColumnName("ROUNDS");
@@ -54,7 +57,8 @@ public class MatchConfigurationMap : IEntityTypeConfiguration<MatchConfiguration
             .HasColumnName("GOLDENROUND_TIME");
 
         builder.Property(e => e.PontosGoldenRound)
-            .HasDefaultValue(2);
+            .HasDefaultValue(2)
+            .HasSentinel(2);
 
         builder.Property(e => e.BodyLevel)
             .HasColumnName("BODY_LEVEL");
