@@ -37,7 +37,7 @@ namespace CrossCutting.Settings.Labels.Spanish
         public string ButtonBody => "Cuerpo";
         public string ButtonTech => "Técnico";
 
-        // ========== ★ PARTE 2: STATUS LABELS IMPLEMENTATION ==========
+        // ========== ★ UPDATE STATUS ==========
         public string CheckUpdate => "Verificar Actualización";
         public string Checking => "Verificando...";
         public string UpdateAvailable => "Actualización Disponible";
@@ -71,14 +71,14 @@ namespace CrossCutting.Settings.Labels.Spanish
         public string UpdateBlockedMatchRunning => "No se puede actualizar con un combate en curso. Finalice el combate e intente de nuevo.";
         public string UpdateCheckFailed => "No se pudo verificar si hay actualizaciones.";
 
-        // ========== ★ PARTE 6: SENSOR SECTION LABELS ==========
+        // ========== ★ SENSOR SECTION ==========
         public string Sensor => "Sensor";
         public string ConnectionStatus => "Estado de Conexión";
         public string Connected => "Conectado";
         public string Disconnected => "Desconectado";
         public string SensorStatus => "Estado de Sensores";
 
-        // ========== ★ PARTE 3: SENSOR CONFIGURATION PANEL LABELS ==========
+        // ========== ★ SENSOR CONFIGURATION PANEL ==========
         public string SerialConnection => "CONEXIÓN SERIAL";
         public string Sensors => "SENSORES";
         public string ComPort => "Puerto COM";
