@@ -93,12 +93,12 @@ public class SerialConnection : ISubject
             {
                 if (_serialConnections == null)
                 {
-                    SerialConnection[] instâncias = new SerialConnection[5];
+                    SerialConnection[] instancias = new SerialConnection[5];
 
-                    for (int índice = 0; índice < instâncias.Length; índice++)
-                        instâncias[índice] = new SerialConnection();
+                    for (int indice = 0; indice < instancias.Length; indice++)
+                        instancias[indice] = new SerialConnection();
 
-                    _serialConnections = instâncias;
+                    _serialConnections = instancias;
                 }
             }
         }
@@ -187,7 +187,7 @@ public class SerialConnection : ISubject
                     IReadOnlyList<(string Nome, int Numero)> candidatas = PlanejadorDeVarreduraSerial.SelecionarCandidatas(
                         ObterPortasSeriais(),
                         ObterPortasEmUso());
-                    List<int> instâncias = GetAllInstance()
+                    List<int> instancias = GetAllInstance()
                         .Select((instancia, indice) => new { instancia, indice })
                         .Where(x => !x.instancia.IsConnected)
                         .Select(x => x.indice)
@@ -195,7 +195,7 @@ public class SerialConnection : ISubject
 
                     return PlanejadorDeVarreduraSerial.Distribuir(
                         candidatas,
-                        instâncias,
+                        instancias,
                         (indice, nomeDaPorta) => GetInstance(indice).AssumirPorta(
                             nomeDaPorta,
                             ObterNumeroDaPorta(nomeDaPorta)),

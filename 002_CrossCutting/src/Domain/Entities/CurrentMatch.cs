@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using CrossCutting.Settings;
 using Domain.Enums;
 
 namespace Domain.Entities;
@@ -224,7 +225,7 @@ public class CurrentMatch : INotifyPropertyChanged, ICloneable
 
         // Sensor flags are read once at construction; later connection changes are not reflected
         // here.
-        CrossCutting.Settings.SerialConnection serialConnection = CrossCutting.Settings.SerialConnection.GetInstance(0);
+        SerialConnection serialConnection = SerialConnection.GetInstance(0);
 
         // Only the minute and second of RoundTime are used on top of the zero DateTime; hours are
         // dropped. Example: a 2:30 round gives CurrentTime 00:02:30.
@@ -234,7 +235,7 @@ public class CurrentMatch : INotifyPropertyChanged, ICloneable
         MatchLogs = new List<MatchLog>();
 
         // With no serial connection all four sensor flags stay at their default of false.
-        if (serialConnection.IsConnected == true)
+        if (serialConnection.IsConnected)
         {
             // A sensor counts as ready when its type is disabled or when it is connected, so a
             // disabled head or body check never blocks the flag.

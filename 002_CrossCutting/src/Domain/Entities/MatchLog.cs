@@ -1,6 +1,7 @@
 using CrossCutting.Settings;
 using CrossCutting.Settings.Labels.Interfaces;
 using Domain.Enums;
+using Domain.Rules;
 using System.Text.Json.Serialization;
 
 namespace Domain.Entities;
@@ -148,15 +149,14 @@ public class MatchLog
     {
         get
         {
-            var Rules = GlobalRules.GetInstance();
-            return Language.GetInstance(Rules.Language).GetLabelsLogDaLuta;
+            return Language.GetInstance(GlobalRules.GetInstance().Language).GetLabelsLogDaLuta;
         }
     }
 
     /// <summary>
     /// The translation of a null MotivoVitoria is left to TradutorDeMotivoVitoria.
     /// </summary>
-    public virtual string MotivoVitoriaTexto => Domain.Rules.TradutorDeMotivoVitoria.Traduzir(MotivoVitoria, Language.GetInstance(GlobalRules.GetInstance().Language).GetLabelsMotivoVitoria);
+    public virtual string MotivoVitoriaTexto => TradutorDeMotivoVitoria.Traduzir(MotivoVitoria, Language.GetInstance(GlobalRules.GetInstance().Language).GetLabelsMotivoVitoria);
 
     /// <summary>
     /// Red is shown first, for example 5 and 3 give "RED   5 x 3   BLUE".

@@ -57,7 +57,7 @@ public sealed class RetratoDaLuta
     public List<int> RedRoundsWinList { get; set; } = [];
 
     // Os placares consolidados, um por round, na ordem.
-    public List<Domain.Entities.PlacarDoRound> PlacaresDosRounds { get; set; } = [];
+    public List<PlacarDoRound> PlacaresDosRounds { get; set; } = [];
 
     public int CotaDeVideoAzul { get; set; }
     public int CotaDeVideoVermelho { get; set; }
@@ -124,7 +124,7 @@ public sealed class RetratoDaLuta
             RedLateGamJeomCount = luta.RedLateGamJeomCount,
             BlueRoundsWinList = new List<int>(luta.BlueRoundsWinList),
             RedRoundsWinList = new List<int>(luta.RedRoundsWinList),
-            PlacaresDosRounds = new List<Domain.Entities.PlacarDoRound>(luta.PlacaresDosRounds),
+            PlacaresDosRounds = new List<PlacarDoRound>(luta.PlacaresDosRounds),
             CotaDeVideoAzul = luta.CotaDeVideoAzul,
             CotaDeVideoVermelho = luta.CotaDeVideoVermelho,
 
@@ -199,7 +199,7 @@ public sealed class RetratoDaLuta
             // Lidos antes de PlacaresDosRounds, que delega para elas.
             BlueRoundsWinList = new List<int>(BlueRoundsWinList),
             RedRoundsWinList = new List<int>(RedRoundsWinList),
-            PlacaresDosRounds = new List<Domain.Entities.PlacarDoRound>(PlacaresDosRounds ?? []),
+            PlacaresDosRounds = new List<PlacarDoRound>(PlacaresDosRounds ?? []),
 
             SequenciaDeGolpes = new List<GolpeRegistrado>(SequenciaDeGolpes ?? []),
             BlueHits = new List<HitEnum>(BlueHits),

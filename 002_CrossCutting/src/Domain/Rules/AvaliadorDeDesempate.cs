@@ -117,7 +117,7 @@ namespace Domain.Rules
             var linhas = new List<LinhaDeCriterio>(ordem.Count);
             // These are the defaults kept when every criterion ties: no winner and NaoInformado,
             // which together mean a total tie.
-            var vencedor = (AthleteWinnerEnum?)null;
+            AthleteWinnerEnum? vencedor = null;
             var motivo = MotivoVitoriaEnum.NaoInformado;
 
             foreach (var criterio in ordem)

@@ -51,7 +51,7 @@ public sealed class ValidadorDeVotoDeJuizes
     /// <summary>
     /// A threshold of zero or below still needs one vote.
     /// </summary>
-    public bool AtingiuQuorum(int limiar) => _votos.Count >= System.Math.Max(1, limiar);
+    public bool AtingiuQuorum(int limiar) => _votos.Count >= Math.Max(1, limiar);
 
     /// <summary>
     /// Confirma a janela na primeira vez em que ela atinge o limiar; as chamadas seguintes

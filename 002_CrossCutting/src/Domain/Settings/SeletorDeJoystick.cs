@@ -22,8 +22,7 @@ public static class SeletorDeJoystick
     {
         // The judge number is 1-based. A judge with a saved binding gets only that device, or
         // nothing when it is absent.
-        bool TemVinculo = vinculos.TryGetValue(juiz, out Guid vinculado);
-        if (TemVinculo)
+        if (vinculos.TryGetValue(juiz, out Guid vinculado))
         {
             // O dispositivo do vínculo precisa estar mesmo conectado.
             return disponiveis.Contains(vinculado) ? vinculado : null;
