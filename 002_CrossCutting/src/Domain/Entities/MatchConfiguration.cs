@@ -1,4 +1,5 @@
 using Domain.Enums;
+using Domain.Rules;
 
 namespace Domain.Entities;
 
@@ -34,7 +35,7 @@ public class MatchConfiguration
     /// <summary>
     /// Each side's video replay quota starts from this value, 1 by default.
     /// </summary>
-    public int CotaDeVideo { get; set; } = 1;
+    public int CotaDeVideo { get; set; } = ReplayDeVideo.CotaPadrao;
     public int BodyLevel { get; set; }
     public int HeadLevel { get; set; }
     public VictoryCriteriaEnum VictoryCriteria { get; set; }

@@ -11,7 +11,7 @@ public sealed class RetratoDaLuta
     /// <summary>
     /// Format version of the saved snapshot; keep it when adding fields so older files still load.
     /// </summary>
-    public int Versao { get; set; } = 1;
+    public int Versao { get; set; } = Rules.RetomadaDeLuta.VersaoAtual;
     public DateTime SalvoEm { get; set; }
 
     // Todas as regras de MatchConfiguration

@@ -69,7 +69,7 @@ public static class CodigoDeDecisao
     {
         // Rounds groups get only the referee decisions, with RoundsVencidos prepended when it is
         // the proposed reason. Every other criterion gets the full selectable list.
-        var decisoesDoMelhorDeTres = criterio == VictoryCriteriaEnum.Rounds
+        var decisoesDoCriterio = criterio == VictoryCriteriaEnum.Rounds
             ? DecisoesDoMelhorDeTres(proposto)
             : Selecionaveis;
         var motivos = new List<MotivoVitoriaEnum>();
@@ -79,13 +79,13 @@ public static class CodigoDeDecisao
         // informed reason is kept, even a tie-break that Selecionaveis lacks.
         if (proposto != MotivoVitoriaEnum.NaoInformado &&
             (criterio != VictoryCriteriaEnum.Rounds ||
-             decisoesDoMelhorDeTres.Contains(proposto)))
+             decisoesDoCriterio.Contains(proposto)))
             motivos.Add(proposto);
 
         // Filtering out the proposed reason keeps it from appearing twice. Example: a proposed
         // Desistencia in a Rounds group gives Desistencia, InterrupcaoPeloArbitro,
         // Desclassificacao, DesclassificacaoPorConduta.
-        motivos.AddRange(decisoesDoMelhorDeTres.Where(motivo => motivo != proposto));
+        motivos.AddRange(decisoesDoCriterio.Where(motivo => motivo != proposto));
 
         return motivos;
     }
