@@ -25,7 +25,7 @@ namespace Service.Wt
             // freio no envio de uma luta com vários pontos.
             _http = http ?? new HttpClient { Timeout = TempoLimite };
             _http.DefaultRequestHeaders.Accept.Clear();
-            _http.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/vnd.api+json"));
+            _http.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(VocabularioWt.TipoConteudo));
         }
 
         /// <summary>A rota das lutas da quadra, com as relações que trazem o nome e a bandeira do competidor.</summary>
@@ -69,7 +69,7 @@ namespace Service.Wt
             return await ExecutarAsync(async () =>
             {
                 using var conteudo = new StringContent(corpo, Encoding.UTF8);
-                conteudo.Headers.ContentType = new MediaTypeHeaderValue("application/vnd.api+json");
+                conteudo.Headers.ContentType = new MediaTypeHeaderValue(VocabularioWt.TipoConteudo);
                 using var resposta = await _http.PostAsync(RotaDeEnvio(url, rota, idLuta), conteudo, cancelamento);
                 return Interpretar(resposta);
             });

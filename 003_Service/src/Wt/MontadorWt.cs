@@ -55,7 +55,7 @@ public static class MontadorWt
         // LOSS.
         if (vencedor == AthleteWinnerEnum.None) return null;
 
-        return vencedor == lado ? "WIN" : "LOSS";
+        return vencedor == lado ? VocabularioWt.Vitoria : VocabularioWt.Derrota;
     }
 
     private static void EscreverPlacar(Utf8JsonWriter escritor, PlacarWt placar)

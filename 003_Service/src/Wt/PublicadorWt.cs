@@ -126,14 +126,14 @@ public sealed class PublicadorWt
 
         _sessao.UltimoPlacar = estado.Placar;
 
-        pendentes.Add(EnfileirarAcao("MATCH_LOADED", estado.Round, estado.Restante, estado.Placar));
+        pendentes.Add(EnfileirarAcao(VocabularioWt.LutaCarregada, estado.Round, estado.Restante, estado.Placar));
 
         if (!estado.Iniciada)
         {
             return pendentes;
         }
 
-        pendentes.Add(EnfileirarAcao("MATCH_START", estado.Round, estado.Restante, estado.Placar));
+        pendentes.Add(EnfileirarAcao(VocabularioWt.LutaIniciada, estado.Round, estado.Restante, estado.Placar));
         _sessao.LutaIniciada = true;
 
         if (!estado.RoundEmCurso)
@@ -144,11 +144,11 @@ public sealed class PublicadorWt
             return pendentes;
         }
 
-        pendentes.Add(EnfileirarAcao("ROUND_START", estado.Round, estado.Restante, estado.Placar));
+        pendentes.Add(EnfileirarAcao(VocabularioWt.RoundIniciado, estado.Round, estado.Restante, estado.Placar));
 
         if (estado.Pausada)
         {
-            pendentes.Add(EnfileirarAcao("MATCH_TIMEOUT", estado.Round, estado.Restante, estado.Placar));
+            pendentes.Add(EnfileirarAcao(VocabularioWt.LutaPausada, estado.Round, estado.Restante, estado.Placar));
         }
 
         return pendentes;
@@ -185,11 +185,11 @@ public sealed class PublicadorWt
                 // the first ROUND_START.
                 if (!sessao.LutaIniciada)
                 {
-                    pendentes.Add(EnfileirarAcao("MATCH_START", registro));
+                    pendentes.Add(EnfileirarAcao(VocabularioWt.LutaIniciada, registro));
                     sessao.LutaIniciada = true;
                 }
 
-                pendentes.Add(EnfileirarAcao("ROUND_START", registro));
+                pendentes.Add(EnfileirarAcao(VocabularioWt.RoundIniciado, registro));
                 sessao.RoundEncerrado = false;
                 break;
 
@@ -198,18 +198,18 @@ public sealed class PublicadorWt
                 if (!sessao.RoundEncerrado)
                 {
                     // The round end is reported with zero time remaining.
-                    pendentes.Add(EnfileirarAcao("ROUND_END", registro.Round, TimeSpan.Zero, anterior));
+                    pendentes.Add(EnfileirarAcao(VocabularioWt.RoundEncerrado, registro.Round, TimeSpan.Zero, anterior));
                     sessao.RoundEncerrado = true;
                 }
 
                 break;
 
             case LogHistoryEnum.RoundPaused:
-                pendentes.Add(EnfileirarAcao("MATCH_TIMEOUT", registro));
+                pendentes.Add(EnfileirarAcao(VocabularioWt.LutaPausada, registro));
                 break;
 
             case LogHistoryEnum.RoundRunning:
-                pendentes.Add(EnfileirarAcao("MATCH_RESUME", registro));
+                pendentes.Add(EnfileirarAcao(VocabularioWt.LutaRetomada, registro));
                 break;
 
             case LogHistoryEnum.Joystick:
@@ -239,11 +239,11 @@ public sealed class PublicadorWt
                 {
                     // A round already ended by MatchRestTime gets only its result.
                     if (!sessao.RoundEncerrado)
-                        pendentes.Add(EnfileirarAcao("ROUND_END", registro));
+                        pendentes.Add(EnfileirarAcao(VocabularioWt.RoundEncerrado, registro));
                     sessao.RoundEncerrado = true;
 
                     pendentes.Add(EnfileirarResultado(
-                        "INTERMEDIATE",
+                        VocabularioWt.ResultadoDeRound,
                         registro.Round,
                         VocabularioWt.DecisaoDeRound(registro.Motivo),
                         vencedorDoRound,
@@ -257,13 +257,13 @@ public sealed class PublicadorWt
                 {
                     // The result is written before MATCH_END, so it takes the lower position.
                     pendentes.Add(EnfileirarResultado(
-                        "UNCONFIRMED",
+                        VocabularioWt.ResultadoDaLuta,
                         null,
                         VocabularioWt.Decisao(registro.Motivo),
                         vencedorDecidido,
                         registro.PlacarDaLuta ?? registro.Placar));
 
-                    pendentes.Add(EnfileirarAcao("MATCH_END", registro));
+                    pendentes.Add(EnfileirarAcao(VocabularioWt.LutaEncerrada, registro));
                     // Cleared only after MATCH_END is queued, because the enqueue helpers read
                     // _sessao. Records after this are ignored until DefinirLuta runs again.
                     _sessao = null;
@@ -277,14 +277,14 @@ public sealed class PublicadorWt
                 {
                     // A fight-over always reports the decision as "RSC".
                     pendentes.Add(EnfileirarResultado(
-                        "UNCONFIRMED",
+                        VocabularioWt.ResultadoDaLuta,
                         null,
-                        "RSC",
+                        VocabularioWt.DecisaoDoArbitro,
                         registro.VencedorDaLuta,
                         registro.PlacarDaLuta ?? registro.Placar));
 
                     /* E a ação que tira a luta do ar na WT. */
-                    pendentes.Add(EnfileirarAcao("MATCH_END", registro));
+                    pendentes.Add(EnfileirarAcao(VocabularioWt.LutaEncerrada, registro));
                     _sessao = null;
                 }
 
@@ -308,9 +308,9 @@ public sealed class PublicadorWt
         }
 
         // Not persisted, but Criar still advances the session's position counter.
-        return Criar(sessao, "actions", "MATCH_TIME",
+        return Criar(sessao, VocabularioWt.RotaActions, VocabularioWt.BatidaDeRelogio,
             position => MontadorWt.Acao(new AcaoWt(
-                Acao: "MATCH_TIME",
+                Acao: VocabularioWt.BatidaDeRelogio,
                 HitLevel: 0,
                 Round: estado.Round,
                 TempoDoRound: estado.Restante,
@@ -335,9 +335,9 @@ public sealed class PublicadorWt
         };
 
         // The close always carries round 0, zero time and a zeroed score.
-        return Persistir(Criar(sessao, "actions", "MATCH_END",
+        return Persistir(Criar(sessao, VocabularioWt.RotaActions, VocabularioWt.LutaEncerrada,
             position => MontadorWt.Acao(new AcaoWt(
-                Acao: "MATCH_END",
+                Acao: VocabularioWt.LutaEncerrada,
                 HitLevel: 0,
                 Round: 0,
                 TempoDoRound: TimeSpan.Zero,
@@ -364,7 +364,7 @@ public sealed class PublicadorWt
         // Processar returns early when it is null.
         var sessao = _sessao;
 
-        return Persistir(Criar(sessao!, "actions", acao,
+        return Persistir(Criar(sessao!, VocabularioWt.RotaActions, acao,
             position => MontadorWt.Acao(new AcaoWt(
                 Acao: acao,
                 HitLevel: hitLevel,
@@ -385,7 +385,7 @@ public sealed class PublicadorWt
     {
         var sessao = _sessao;
 
-        return Persistir(Criar(sessao!, "results", status,
+        return Persistir(Criar(sessao!, VocabularioWt.RotaResults, status,
             position => MontadorWt.Resultado(new ResultadoWt(
                 Status: status,
                 Round: round,
