@@ -52,7 +52,7 @@ namespace Service.Retomada
 
         /// <summary>
         /// Returns null when there is no file; an unreadable file or one with a version other than
-        /// 1 is set aside and also yields null.
+        /// RetomadaDeLuta.VersaoAtual is set aside and also yields null.
         /// </summary>
         public RetratoDaLuta? Carregar()
         {
@@ -61,7 +61,7 @@ namespace Service.Retomada
             try
             {
                 var retrato = JsonSerializer.Deserialize<RetratoDaLuta>(File.ReadAllText(_arquivo));
-                if (retrato != null && retrato.Versao == 1) return retrato;
+                if (retrato != null && retrato.Versao == RetomadaDeLuta.VersaoAtual) return retrato;
             }
             catch (System.Exception)
             {

@@ -82,8 +82,7 @@ public sealed class ProcessadorWt : IProcessadorWt, IDisposable
             var ativa = fightId is { } id && estado is not null
                 ? LutaAtivaDe(_buscarLuta(id), estado, finalizada)
                 : null;
-            var resultado = publicador.DefinirLuta(ativa, fightId is not null);
-            return resultado.Count;
+            return publicador.DefinirLuta(ativa, fightId is not null).Count;
         });
     }
 
@@ -93,8 +92,7 @@ public sealed class ProcessadorWt : IProcessadorWt, IDisposable
         Postar(
             publicador =>
         {
-            var resultado = publicador.Processar(registro);
-            return resultado.Count;
+            return publicador.Processar(registro).Count;
         });
     }
 

@@ -168,7 +168,7 @@ public sealed class PublicadorWt
 
         var pendentes = new List<ItemCaixaSaidaWt>();
 
-        /* O placar de antes deste registro. O fim da verificação não muda o placar guardado. */
+        /* O placar de antes deste registro. O descanso não muda o placar guardado. */
         var anterior = sessao.UltimoPlacar;
 
         // MatchRestTime keeps the stored score, so "anterior" stays the score before the rest
@@ -215,7 +215,7 @@ public sealed class PublicadorWt
             case LogHistoryEnum.Joystick:
             case LogHistoryEnum.Hardware:
             case LogHistoryEnum.AddScoreboard:
-                /* Vindo de um dispositivo, a aproximação não vira ação. */
+                /* Vindo de um dispositivo, o voto do juiz não vira ação. */
                 if (registro.Historico == LogHistoryEnum.Joystick && registro.Dispositivo is not null)
                 {
                     break;
