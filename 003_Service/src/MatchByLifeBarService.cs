@@ -1,10 +1,12 @@
 using System.ComponentModel;
+using Domain.Entities;
 using Domain.Enums;
+using Domain.Rules;
 
 namespace Service
 {
     /// <summary>
-    /// Life-bar mode: each fighter starts at MatchConfiguration's MaxLife, and the opponent's
+    /// Life-bar mode: each fighter starts at CurrentMatch's MaxLife, and the opponent's
     /// points drain that bar. With MaxLife 100 and red on 30 points, blue's bar reads 70.
     /// </summary>
     public class MatchByLifeBarService : MatchServiceBase
@@ -55,7 +57,7 @@ namespace Service
             }
         }
 
-        public MatchByLifeBarService(Domain.Entities.CurrentMatch currentMatch, bool isScoreboard)
+        public MatchByLifeBarService(CurrentMatch currentMatch, bool isScoreboard)
             : base(currentMatch, isScoreboard)
         {
             // Goes through the setters so the entity gets the starting values and raises its
@@ -76,7 +78,7 @@ namespace Service
             // blue's.
             switch (e.PropertyName)
             {
-                case nameof(Domain.Entities.CurrentMatch.TotalBluePoints):
+                case nameof(CurrentMatch.TotalBluePoints):
                     {
                         // The bar is computed from BluePoints while the trigger is
                         // TotalBluePoints, so it follows that field, not the total.
@@ -84,7 +86,7 @@ namespace Service
                         _currentMatch.OnPropertyChanged(nameof(RedLifePoints));
                         break;
                     }
-                case nameof(Domain.Entities.CurrentMatch.TotalRedPoints):
+                case nameof(CurrentMatch.TotalRedPoints):
                     {
                         BlueLifePoints = _currentMatch.MaxLife - _currentMatch.RedPoints;
                         _currentMatch.OnPropertyChanged(nameof(BlueLifePoints));
@@ -116,9 +118,8 @@ namespace Service
 
             var vermelhoFora = RedLifePoints <= 0;
             var azulFora = BlueLifePoints <= 0;
-            // The flags are passed crosswise: red at zero means blue wins, assuming the first flag
-            // stands for blue. If both are at zero the helper apparently declines, and the draw
-            // below handles it.
+            // The flags are passed crosswise: the first flag stands for blue, so red at zero means
+            // blue wins. If both are at zero the helper declines, and the draw below handles it.
             if (DeclararVencedorSePossivel(vermelhoFora, azulFora, MotivoVitoriaEnum.BarraDeVida))
             {
                 return;
@@ -150,7 +151,7 @@ namespace Service
         {
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.AthleteWinning));
             // A draw with no tie-break criteria is still sent to the referee for confirmation.
-            ConfirmarVencedorComArbitro(Domain.Rules.DecisaoDeDesempate.SemCriterios());
+            ConfirmarVencedorComArbitro(DecisaoDeDesempate.SemCriterios());
         }
 
         public override void DeclareBlueWin(MotivoVitoriaEnum motivo = default)

@@ -1,4 +1,6 @@
+using Domain.Entities;
 using Domain.Enums;
+using Domain.Rules;
 
 namespace Service
 {
@@ -6,7 +8,7 @@ namespace Service
     {
         private const int PontosGoldenRoundPadrao = 2;
 
-        public MatchByPointsService(Domain.Entities.CurrentMatch currentMatch, bool isScoreboard)
+        public MatchByPointsService(CurrentMatch currentMatch, bool isScoreboard)
             : base(currentMatch, isScoreboard) { }
 
         /// <summary>
@@ -52,7 +54,7 @@ namespace Service
             }
         }
 
-        private void ConfirmarDecisaoDoRoundDecisivo(Domain.Rules.DecisaoDeDesempate decisao)
+        private void ConfirmarDecisaoDoRoundDecisivo(DecisaoDeDesempate decisao)
         {
             if (decisao.EhEmpateTotal)
             {
@@ -135,8 +137,8 @@ namespace Service
             if (EstaNoRoundDecisivo && TempoZerado)
             {
                 var decisao = _currentMatch.IsGoldenRound
-                    ? Domain.Rules.AvaliadorDeDesempate.DecidirGoldenRound(_currentMatch)
-                    : Domain.Rules.AvaliadorDeDesempate.Decidir(_currentMatch);
+                    ? AvaliadorDeDesempate.DecidirGoldenRound(_currentMatch)
+                    : AvaliadorDeDesempate.Decidir(_currentMatch);
                 // A total tie in a regular final round isn't sent to the referee. WinnerRound then
                 // starts the golden round. In the golden round, even a total tie goes to the
                 // referee.
@@ -176,7 +178,7 @@ namespace Service
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueRoundsWin));
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedRoundsWin));
             ProporResultado(vencedor, motivo,
-                new Domain.Rules.RoundDecidido(_currentMatch.CurrentRound, vencedor, motivo));
+                new RoundDecidido(_currentMatch.CurrentRound, vencedor, motivo));
         }
     }
 }

@@ -1,17 +1,19 @@
+using Domain.Entities;
 using Domain.Enums;
+using Domain.Rules;
 
 namespace Service
 {
     public class MatchByRoundsService : MatchServiceBase
     {
-        public MatchByRoundsService(Domain.Entities.CurrentMatch currentMatch, bool isScoreboard)
+        public MatchByRoundsService(CurrentMatch currentMatch, bool isScoreboard)
             : base(currentMatch, isScoreboard)
         {
         }
 
         private (AthleteWinnerEnum? Vencedor, MotivoVitoriaEnum Motivo) GetWinning()
         {
-            return Domain.Rules.AvaliadorDeDesempate.Avaliar(_currentMatch);
+            return AvaliadorDeDesempate.Avaliar(_currentMatch);
         }
 
         /// <summary>
@@ -20,7 +22,7 @@ namespace Service
         /// </summary>
         protected override void WinnerRound()
         {
-            var decidiu = ConfirmarVencedorComArbitro(Domain.Rules.AvaliadorDeDesempate.Decidir(_currentMatch));
+            var decidiu = ConfirmarVencedorComArbitro(AvaliadorDeDesempate.Decidir(_currentMatch));
             if (!decidiu && !RoundEmCorrecao)
             {
                 RestTime();
@@ -80,11 +82,11 @@ namespace Service
 
             // Majority of rounds: 3 rounds need 2 wins, and 4 rounds need 3 because of integer
             // division.
-            var metade = (_currentMatch.MatchConfiguration.Rounds / 2) + 1;
-            if (roundsVitoria.Count >= metade)
+            var maioria = (_currentMatch.MatchConfiguration.Rounds / 2) + 1;
+            if (roundsVitoria.Count >= maioria)
             {
                 ProporResultado(vencedor, MotivoVitoriaEnum.RoundsVencidos,
-                    new Domain.Rules.RoundDecidido(_currentMatch.CurrentRound, vencedor, motivo));
+                    new RoundDecidido(_currentMatch.CurrentRound, vencedor, motivo));
             }
             else
             {

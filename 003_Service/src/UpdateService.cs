@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
+using Domain.Entities;
 namespace Service
 {
     /// <summary>
@@ -31,7 +32,7 @@ namespace Service
         }
 
         /// <summary>Null quando não foi possível consultar; só o cancelamento do chamador passa adiante.</summary>
-        public async Task<Domain.Entities.UpdateResponseModel?> CheckForUpdatesAsync(CancellationToken cancelamento = default)
+        public async Task<UpdateResponseModel?> CheckForUpdatesAsync(CancellationToken cancelamento = default)
         {
             using var limite = CancellationTokenSource.CreateLinkedTokenSource(cancelamento);
             limite.CancelAfter(TempoLimiteVerificacao);
@@ -39,7 +40,7 @@ namespace Service
             {
                 var json = await _httpClient.GetStringAsync(_urlDaApi, limite.Token);
                 var opcoes = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
-                return JsonSerializer.Deserialize<Domain.Entities.UpdateResponseModel>(json, opcoes);
+                return JsonSerializer.Deserialize<UpdateResponseModel>(json, opcoes);
             }
             catch (OperationCanceledException) when (cancelamento.IsCancellationRequested)
             {

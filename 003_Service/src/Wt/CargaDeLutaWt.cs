@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using Data;
+using Domain.Entities;
+using Domain.Enums;
+using Domain.Rules;
 namespace Service.Wt
 {
     /// <summary>
@@ -21,10 +25,10 @@ namespace Service.Wt
         public const int RoundsMaximo = 5;
 
         /// <param name="agora">Injetado, para o teste não depender do relógio.</param>
-        public static Domain.Entities.Fight Gravar(Data.BaseContext contexto, LutaWt luta, DateTime agora)
+        public static Fight Gravar(BaseContext contexto, LutaWt luta, DateTime agora)
         {
             var existente = contexto.Fights.FirstOrDefault(f => f.IsActive && f.IdLutaWt == luta.IdLuta);
-            var fight = existente ?? new Domain.Entities.Fight { IsActive = true, CreatedAt = agora };
+            var fight = existente ?? new Fight { IsActive = true, CreatedAt = agora };
 
             Aplicar(fight, luta);
             if (existente == null)
@@ -35,7 +39,7 @@ namespace Service.Wt
         }
 
         /// <summary>Copia os dados da luta para a entidade, cortando tudo no tamanho da coluna.</summary>
-        public static void Aplicar(Domain.Entities.Fight destino, LutaWt luta)
+        public static void Aplicar(Fight destino, LutaWt luta)
         {
             destino.IdLutaWt = luta.IdLuta;
             destino.IdAzulWt = luta.IdAzul;
@@ -51,13 +55,13 @@ namespace Service.Wt
         /// <remarks>
         /// Só as duas regras são conhecidas. Outra regra passa sem conversão.
         /// </remarks>
-        public static Domain.Enums.VictoryCriteriaEnum? CriterioDe(string regra)
+        public static VictoryCriteriaEnum? CriterioDe(string regra)
         {
             var normal = (regra ?? string.Empty).Trim();
             if (normal.Equals(RegraMelhorDeTres, StringComparison.OrdinalIgnoreCase))
-                return Domain.Enums.VictoryCriteriaEnum.Rounds;
+                return VictoryCriteriaEnum.Rounds;
             if (normal.Equals(RegraConvencional, StringComparison.OrdinalIgnoreCase))
-                return Domain.Enums.VictoryCriteriaEnum.Points;
+                return VictoryCriteriaEnum.Points;
             return null;
         }
 
@@ -67,9 +71,9 @@ namespace Service.Wt
         /// <remarks>
         /// Os rounds aceitam só 1 a 5, o que a tela do Ip garante.
         /// </remarks>
-        public static Domain.Entities.MatchConfiguration AplicarConfiguracao(ConfiguracaoDeLutaWt? ovr, Domain.Entities.MatchConfiguration atual)
+        public static MatchConfiguration AplicarConfiguracao(ConfiguracaoDeLutaWt? ovr, MatchConfiguration atual)
         {
-            var config = new Domain.Entities.MatchConfiguration
+            var config = new MatchConfiguration
             {
                 Id = atual.Id, DifferentialScore = atual.DifferentialScore, MaxGamJeom = atual.MaxGamJeom,
                 GamJeomLateSeconds = atual.GamJeomLateSeconds, GamJeomLatePoints = atual.GamJeomLatePoints,
@@ -88,7 +92,7 @@ namespace Service.Wt
             if (TempoValido(ovr.TempoGoldenPoint) is { } gold) config.GoldenRoundTime = gold;
             if (ovr.DiferencaMaxima is { } diferenca && diferenca > 0) config.DifferentialScore = diferenca;
             if (ovr.MaximoGamJeom is { } gamJeom && gamJeom > 0) config.MaxGamJeom = gamJeom;
-            if (ovr.CotaDeReplay is { } cota && cota >= 0) config.CotaDeVideo = Domain.Rules.ReplayDeVideo.NormalizarCota(cota);
+            if (ovr.CotaDeReplay is { } cota && cota >= 0) config.CotaDeVideo = ReplayDeVideo.NormalizarCota(cota);
             return config;
         }
 
@@ -109,7 +113,7 @@ namespace Service.Wt
         /// <remarks>
         /// A diferença de pontos não é comparada.
         /// </remarks>
-        public static bool ConfiguracaoDiverge(ConfiguracaoDeLutaWt? servidor, Domain.Entities.MatchConfiguration placar)
+        public static bool ConfiguracaoDiverge(ConfiguracaoDeLutaWt? servidor, MatchConfiguration placar)
         {
             if (servidor == null) return false;
             return servidor.Rounds != placar.Rounds
@@ -124,7 +128,7 @@ namespace Service.Wt
         public static string Descrever(ConfiguracaoDeLutaWt configuracao)
             => Descrever(configuracao.Rounds, configuracao.TempoDoRound, configuracao.TempoDeDescanso);
 
-        public static string Descrever(Domain.Entities.MatchConfiguration configuracao)
+        public static string Descrever(MatchConfiguration configuracao)
             => Descrever(configuracao.Rounds, Minutos(configuracao.RoundTime), Minutos(configuracao.RestTime));
 
         /// <summary>O tempo guardado no modo data — base 01/01/0001 — de volta em TimeSpan, para comparar.</summary>
